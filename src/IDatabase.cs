@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IDatabase {
+    uint GetSize();
+    bool Encode(BinaryEncoder encoder);
+    bool Decode(BinaryDecoder decoder);
+}

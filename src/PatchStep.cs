@@ -1,0 +1,7 @@
+public enum PatchStep
+{
+    Initialize,
+    Update,
+    Success,
+    Fail,
+}

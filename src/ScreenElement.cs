@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ScreenElement
+{
+    ScreenNone,
+    ScreenIntro,
+    ScreenSelectGroup,
+    ScreenSelectStage,
+    ScreenPlay
+}

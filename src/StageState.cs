@@ -1,0 +1,6 @@
+public enum StageState
+{
+	NoPlay =0,
+	Play,
+	Clear,
+}

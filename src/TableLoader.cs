@@ -1,0 +1,88 @@
+using System.Collections;
+using System.Text;
+using System.IO;
+using UnityEngine;
+
+using System.Collections.Generic;
+
+using XOR;
+
+using ICSharpCode.SharpZipLib.Zip;
+
+public static class TableLoader {
+
+	/// <summary>
+	/// Tables in Resources must have been encrypted with this same key, and Decrypt is applied to
+	/// the whole asset.
+	/// </summary>
+	private static readonly byte[] encryptKey = System.Text.Encoding.UTF8.GetBytes("TABLE_ENCRYPTION_KEY_PLACEHOLDER");
+
+    private delegate void Callback();
+	public delegate bool OnReadDataTable(BinaryDecoder decoder);
+
+	/// <summary>
+	/// Creates one table per frame in list order, so TableSettings is loaded first.
+	/// </summary>
+	public static IEnumerator AllScriptLoadAsync_Internal()
+	{
+        List<TableLoader.Callback> loadList = new List<TableLoader.Callback>();
+        loadList.Add((TableLoader.Callback)TableSettings.CreateInstance);
+        loadList.Add((TableLoader.Callback)TableText.CreateInstance);
+        loadList.Add((TableLoader.Callback)TableStage.CreateInstance);
+        loadList.Add((TableLoader.Callback)TableTutorial.CreateInstance);
+        loadList.Add((TableLoader.Callback)TableShop.CreateInstance);
+        loadList.Add((TableLoader.Callback)TableAchievement.CreateInstance);
+
+        foreach (var loading in loadList)
+        {
+            loading();
+            yield return new WaitForEndOfFrame();
+        }
+	}
+
+    #region ReadDataTable
+    public static bool ReadDataTable_Resource(string path, OnReadDataTable onReadDataTable)
+    {
+        // A null callback returns false without logging.
+        if (onReadDataTable == null) return false;
+
+        bool success = false;
+
+        string complatedPath = GetDataTablePath(path);
+
+        byte[] data = null;
+
+        // The path becomes "DataTable/" plus the name, e.g. "DataTable/Settings_Database".
+        TextAsset ta = Resources.Load(complatedPath, typeof(TextAsset)) as TextAsset;
+
+        if (null != ta && ta.bytes != null)
+        {
+            data = XOREncryption.Decrypt(ta.bytes, encryptKey);
+
+            // The stream is disposed after the callback returns, so the callback must finish
+            // reading and must not keep the decoder.
+            using (Stream stream = new MemoryStream(data))
+            {
+                BinaryDecoder decoder = new BinaryDecoder(stream);
+                success = onReadDataTable(decoder);
+            }
+        }
+
+        // Also reached when the asset is missing or has no bytes.
+        if (success == false)
+        {
+            Debug.LogError(string.Format("[DataTable] '{0}' Resource Failed to read", complatedPath));
+        }
+
+        return success;
+    }
+    #endregion
+
+    private static string GetDataTablePath(string path)
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("DataTable/");
+		sb.Append(path);
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum TileState
+{
+	Touch,
+	Stack,
+	Put
+}

@@ -1,0 +1,8 @@
+public enum UIGetItemType
+{
+	Reward,
+	Attendance,
+	BuyShop,
+	RateHint,
+    ADReward,
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+
+namespace db {
+    /// <summary>
+    /// Layout is a ushort count followed by that many daily mission records.
+    /// </summary>
+    public class DB_DailyMissionList : IDatabase {
+        private List<DB_DailyMission> _items = new List<DB_DailyMission>();
+
+        public DB_DailyMissionList() {
+        }
+
+        public List<DB_DailyMission> items {
+            get {
+                return _items;
+            }
+            set {
+                _items = value;
+            }
+        }
+
+        public uint GetSize() {
+            // The 2-byte count is counted even when the list is empty.
+            uint size = sizeof(ushort);
+            for (int i = 0; i < items.Count; ++i) {
+                DB_DailyMission item = items[i];
+                size += item.GetSize();
+            }
+            return size;
+        }
+
+        public bool Encode(BinaryEncoder encoder) {
+            // length
+            ushort length = (ushort)items.Count;
+            if (!BinaryCodec.Encode(encoder, length)) {
+                return false;
+            }
+
+            for (int i = 0; i < items.Count; ++i) {
+                DB_DailyMission item = (DB_DailyMission)items[i];
+                if (!item.Encode(encoder)) {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public bool Decode(BinaryDecoder decoder) {
+            // length
+            ushort length = 0;
+            if (!BinaryCodec.Decode(decoder, out length)) {
+                return false;
+            }
+            // Items are appended to what the list already holds, so decode into a fresh list.
+            items.Capacity = (int)length;
+
+            for (int i = 0; i < (int)length; ++i) {
+                DB_DailyMission item = new DB_DailyMission();
+                if (!item.Decode(decoder)) {
+                    return false;
+                }
+                items.Add(item);
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+
+namespace db {
+    /// <summary>
+    /// Layout is a ushort count followed by that many global setting records.
+    /// </summary>
+    public class DB_GlobalSettingsList : IDatabase {
+        private List<DB_GlobalSettings> _items = new List<DB_GlobalSettings>();
+
+        public DB_GlobalSettingsList() {
+        }
+
+        public List<DB_GlobalSettings> items {
+            get {
+                return _items;
+            }
+            set {
+                _items = value;
+            }
+        }
+
+        public uint GetSize() {
+            // The 2-byte count is counted even when the list is empty.
+            uint size = sizeof(ushort);
+            for (int i = 0; i < items.Count; ++i) {
+                DB_GlobalSettings item = items[i];
+                size += item.GetSize();
+            }
+            return size;
+        }
+
+        public bool Encode(BinaryEncoder encoder) {
+            // length
+            ushort length = (ushort)items.Count;
+            if (!BinaryCodec.Encode(encoder, length)) {
+                return false;
+            }
+
+            for (int i = 0; i < items.Count; ++i) {
+                DB_GlobalSettings item = (DB_GlobalSettings)items[i];
+                if (!item.Encode(encoder)) {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public bool Decode(BinaryDecoder decoder) {
+            // length
+            ushort length = 0;
+            if (!BinaryCodec.Decode(decoder, out length)) {
+                return false;
+            }
+            // Items are appended, and a failed item stops the loop with the earlier items kept.
+            items.Capacity = (int)length;
+
+            for (int i = 0; i < (int)length; ++i) {
+                DB_GlobalSettings item = new DB_GlobalSettings();
+                if (!item.Decode(decoder)) {
+                    return false;
+                }
+                items.Add(item);
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace db
+{
+//==============================================
+// DB
+//==============================================
+public class DB_StageGroupList : IDatabase
+{
+	private List<DB_StageGroup> _items = new List<DB_StageGroup>();
+
+	public DB_StageGroupList()	: base() {}
+	public List<DB_StageGroup> items		{ get { return _items; }		set { _items = value; } }
+
+    /// <summary>
+    /// Two bytes for the ushort count, then each group's own size.
+    /// </summary>
+    public uint GetSize()
+    {
+        uint size = 0;
+                size += (uint)sizeof(ushort);
+        for (int i = 0; i < items.Count; ++i)
+        {
+            DB_StageGroup item = items[i];
+            size += item.GetSize();
+        }
+        return size;
+    }
+	
+	/// <summary>
+	/// The count is written as a ushort, so the list must hold at most 65535 groups to read back
+	/// the same.
+	/// </summary>
+	public bool Encode(BinaryEncoder encoder)
+	{
+		{ ushort length = (ushort)items.Count; if (false == BinaryCodec.Encode(encoder, length)) return false; }
+		for (int i = 0; i < items.Count; ++i)
+		{
+			DB_StageGroup item = items[i];
+			if (false == item.Encode(encoder)) return false;
+		}
+		return true;
+	}
+	
+	/// <summary>
+	/// Expects an empty list: groups are appended, and Capacity cannot be set below the current
+	/// Count.
+	/// </summary>
+	public bool Decode(BinaryDecoder decoder)
+	{
+		{ ushort count = new ushort(); if (false == BinaryCodec.Decode(decoder, out count)) return false;
+			items.Capacity = (int)count;
+			for (int i = 0; i < count; ++i)
+			{
+				DB_StageGroup item = new DB_StageGroup();
+				if (false == item.Decode(decoder)) return false;
+				items.Add(item);
+			}
+		}
+		return true;
+	}
+}
+}
