@@ -162,7 +162,7 @@ public struct FixedPoint
 
     public FixedPoint SquareRoot()
     {
-        FixedPoint value = new FixedPoint((float)Mathi.Sqrt((uint)((this.RawValue)*100)));
+        FixedPoint value = FixedPoint.FromRawValue((int)Mathi.Sqrt((uint)((this.RawValue)*100)));
         return value;
     }
 
@@ -270,7 +270,7 @@ public struct FixedPoint
             string intStr = parts[0];
             bool negative = intStr[0] == '-';
             int intValue = Mathi.IntToBigInt(int.Parse(intStr));
-            int decimalValue = int.Parse(parts[1]);
+            int decimalValue = int.Parse(parts[1].PadRight(2, '0').Substring(0, 2));
             if (intValue > 0 || (intValue == 0 && !negative))
                 intValue += decimalValue;
             else

@@ -32,22 +32,6 @@ public enum PatchStep
     Fail
 }
 
-public enum E_PatchType
-{
-    None = 0,
-
-    VerifyUpdateApp = 1,
-    LoadDataTable = 2,
-}
-
-public enum E_PatchState
-{
-    Begin = 0,
-    Processing = 1,
-    End = 2,
-    Fail = 3
-}
-
 #endregion //PATCH_ENUM
 
 public class InitalizeManager : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MellaNix;
-using StringTable = db.StringTable;
 using db;
 
 public class MainScene : MonoBehaviour, IEventListener

@@ -274,9 +274,9 @@ public class Sample :
     }
 
     private void OnExitCallback(iELVELIAResultCode result) {
-        // The app quits only when the exit dialog reports RESULT_SUCCESS; any other result leaves
+        // The app quits only when the exit dialog reports ExitOK; any other result leaves
         // it running.
-        if(result == iELVELIAResultCode.RESULT_SUCCESS) {
+        if(result == iELVELIAResultCode.ExitOK) {
             Application.Quit();
         }
     }

@@ -87,7 +87,7 @@ public class ScreenManager
     {
         switch (result)
         {
-            case iELVELIAResultCode.eELVELIAResultCode_EXIT:
+            case iELVELIAResultCode.ExitOK:
                 Application.Quit();
                 break;
             default:

@@ -164,7 +164,7 @@ public class SoundManager : MonoBehaviour
         m_bgmAudioSource.volume = GameManager.Get.playerInfo.BGMVolume ? 0.5f : 0;
     }
 
-    public void PlayMusic(string bgmClipName, float fadeTime)
+    public void PlayMusic(string bgmClipName, float fadeTime = 0)
     {
         if (string.IsNullOrEmpty(bgmClipName) || m_bgmClipName.Equals(bgmClipName) || GameManager.Get.playerInfo.BGMVolume == false)
             return;

@@ -128,7 +128,7 @@ public class TableDailyMission : ITable
 
         for (int i = 0; i < s_dbDailyMissionGroupList.items.Count; i++) {
 
-            if (s_dbDailyMissionGroupList.items[i].unlockType == db.UnlockType.NONE)
+            if (s_dbDailyMissionGroupList.items[i].unlockType == db.UnlockType.None)
             {
                 isHas = true;
             }

@@ -55,7 +55,7 @@ public class TableShop : ITable {
     {        
         if (s_dbShoplist == null)
         {
-            ReadDataTable_Resource("Shop_Database", ReadUITextDataTable);
+            TableLoader.ReadDataTable_Resource("Shop_Database", ReadUITextDataTable);
         }
     }
 

@@ -53,7 +53,7 @@ public class TableStage : ITable {
         // retried.
         if (s_dbStagelist == null)
         {   
-            ReadDataTable_Resource("Stage_Database", ReadUITextDataTable);
+            TableLoader.ReadDataTable_Resource("Stage_Database", ReadUITextDataTable);
         }
     }
 

@@ -55,7 +55,7 @@ public class TableText : ITable
     {        
         if (s_uiTextDictionary == null)
         {
-            ReadDataTable_Resource("UIText_Database", ReadUITextDataTable);
+            TableLoader.ReadDataTable_Resource("UIText_Database", ReadUITextDataTable);
         }
     }
 

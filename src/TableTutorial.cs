@@ -54,7 +54,7 @@ public class TableTutorial : ITable
         // retried here.
         if (s_dbTutoriallist == null)
         {
-            ReadDataTable_Resource("Tutorial_Database", ReadUITextDataTable);
+            TableLoader.ReadDataTable_Resource("Tutorial_Database", ReadUITextDataTable);
         }
     }
 

@@ -134,7 +134,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
     {
         // Only Starter stages 2 to 7 have tutorials. The stage number is cast directly to
         // TutorialID.
-        if (stageInfo.groupType == GroupType.Starter && stageInfo.number >= 2 && stageInfo.number <= 7) {
+        if (stageInfo.groupType == GroupType.Stage_Group_11 && stageInfo.number >= 2 && stageInfo.number <= 7) {
             TutorialManager.Get.StartTutorial((TutorialID)stageInfo.number);
         }
     }
@@ -162,7 +162,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
     {
         // Starter stages that ClearStageFirst reports true for get a free hint. In that case the
         // label shows FREE, and the button's enabled state is left as it was.
-        if (stageInfo.groupType == GroupType.Starter && GameManager.Get.ClearStageFirst(stageInfo.groupType.ToString(), stageInfo.number)) {
+        if (stageInfo.groupType == GroupType.Stage_Group_11 && GameManager.Get.ClearStageFirst(stageInfo.groupType.ToString(), stageInfo.number)) {
             label_Position_Hint.text = TableText.Get.GetUIText("FREE");
         } else {
             label_Position_Hint.text = GameManager.Get.playerInfo.hint_Count.ToString();
@@ -177,7 +177,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
             return;
         }
         // The free case spends no hint and is not counted for analytics.
-        if (!(stageInfo.groupType == GroupType.Starter && GameManager.Get.ClearStageFirst(stageInfo.groupType.ToString(), stageInfo.number))) {
+        if (!(stageInfo.groupType == GroupType.Stage_Group_11 && GameManager.Get.ClearStageFirst(stageInfo.groupType.ToString(), stageInfo.number))) {
             GameManager.Get.playerInfo.hint_Count -= 1;
             useItemCount += 1;
             GameManager.Get.SavePlayerInfo();
@@ -512,7 +512,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         exampleAnim.AddClip(animationClip, "appear");
         // On the first Starter stage, if the tutorial starts, the field is parked over the answer
         // grid without playing. The TUTORIAL_INTRO event plays it later.
-        if (stageInfo.groupType == GroupType.Starter && stageInfo.number == 1 && TutorialManager.Get.StartTutorial(TutorialID.Starter_Stage_01)) {
+        if (stageInfo.groupType == GroupType.Stage_Group_11 && stageInfo.number == 1 && TutorialManager.Get.StartTutorial(TutorialID.Starter_Stage_01)) {
             exampleAnim.transform.localPosition = new Vector3(boardInfo.fAnswerPosX, boardInfo.fAnswerPosY);
         } else {
             SetAnimationPlay();

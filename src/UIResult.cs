@@ -42,7 +42,7 @@ public class UIResult : UIPopup
         Utility.UITweenRotation(StarImage.transform);
         StageInfo = TableStage.Get.GetStage((db.GroupType)System.Convert.ToInt32(args[0]), System.Convert.ToInt32(args[1]));
         
-        if (StageInfo.groupType == db.GroupType.Starter && StageInfo.groupIndex == 40)
+        if (StageInfo.groupType == db.GroupType.Stage_Group_11 && StageInfo.groupIndex == 40)
         {
             TutorialManager.Get.StartTutorial(db.TutorialID.Starter_Stage_40);
         }

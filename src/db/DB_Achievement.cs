@@ -1,16 +1,5 @@
 namespace db {
     /// <summary>
-    /// These numbers go into the binary format as ints, so changing them changes how stored data is
-    /// read.
-    /// </summary>
-    public enum AchievementType {
-        never = 0,
-        once = 1,
-        stacked = 2,
-        repeat = 3,
-    }
-    
-    /// <summary>
     /// Record layout: index, type and condition as ints, then googleID and appleID as strings.
     /// GetSize, Encode and Decode must keep this same order.
     /// </summary>

@@ -1,16 +1,5 @@
 namespace db {
     /// <summary>
-    /// The type is stored as an int, so these numbers are part of the binary format.
-    /// </summary>
-    public enum DailyMissionType {
-        Challenge = 0,
-        Buy = 1,
-        Get = 2,
-        Use = 3,
-        Lose = 4,
-    }
-    
-    /// <summary>
     /// Record layout: prefabName as a string, then dailyGroupType as an int.
     /// </summary>
     public class DB_DailyMission {

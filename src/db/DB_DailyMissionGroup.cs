@@ -1,13 +1,5 @@
 namespace db {
     /// <summary>
-    /// The unlock type is stored as an int, so these numbers are part of the binary format.
-    /// </summary>
-    public enum UnlockType {
-        None = 0,
-        Chapter = 1,
-    }
-    
-    /// <summary>
     /// Record layout: group type as int, title as string, unlock type as int, unlock chapter as
     /// string, then the unlock condition and hint as ints.
     /// </summary>

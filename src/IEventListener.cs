@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public interface IEventListener : GenericEventListener<GameEventType, object[]> {
+}

@@ -1,7 +1,0 @@
-public enum PatchStep
-{
-    Initialize,
-    Update,
-    Success,
-    Fail,
-}
