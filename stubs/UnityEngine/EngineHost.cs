@@ -104,9 +104,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return EngineHost.DeltaTime; } }
-        public static float time { get { return (float)EngineHost.time; } }
         public static float realtimeSinceStartup { get { return (float)EngineHost.time; } }
-        public static int frameCount { get { return EngineHost.frame; } }
     }
 
     public enum KeyCode { None = 0, Escape = 27 }
@@ -156,9 +154,6 @@ namespace UnityEngine
         }
         public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             if (EngineHost.PrefsFile == null) return;
@@ -182,8 +177,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-        public static void InitState(int seed) { random = new System.Random(seed); }
+        static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }

@@ -28,10 +28,6 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { Life.Kill(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, position, rotation); }
@@ -191,9 +187,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
@@ -247,7 +241,6 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(string methodName) { foreach (Coroutine co in coroutines.ToArray()) if (co.methodName == methodName) Life.Finish(co); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Life.Finish(routine); }
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) Life.Finish(co); }
     }
 
@@ -270,7 +263,7 @@ namespace UnityEngine
     }
 
     // Transforms carry translation and scale; rotation is stored but not applied.
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -279,9 +272,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
         public Vector3 position
         {
@@ -289,7 +279,7 @@ namespace UnityEngine
             set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
         }
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, localRotation, lossyScale); } }
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p) { return Life.Divide(p - position, lossyScale); }
 
@@ -311,7 +301,6 @@ namespace UnityEngine
             Life.Refresh(gameObject);
         }
 
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
@@ -324,7 +313,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     // Lifecycle and copying helpers shared by the classes above and EngineHost.

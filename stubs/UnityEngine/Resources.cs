@@ -193,7 +193,7 @@ namespace UnityEngine
                 if (text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"') text = text.Substring(1, text.Length - 2);
                 try
                 {
-                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase;
+                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
                     if (type.GetField(member, flags) is FieldInfo f) f.SetValue(c, Parse(text, f.FieldType));
                     else if (type.GetProperty(member, flags) is PropertyInfo p) p.SetValue(c, Parse(text, p.PropertyType));
                     else Debug.LogError(where + typeName + " has no member " + member);
