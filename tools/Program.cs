@@ -58,6 +58,7 @@ var shapes = Rows("boards/blocks.txt").ToDictionary(r => r[0], r => r[1].Split('
 var daily = Rows("tables/DailyMission.txt").Skip(1).Select(r => r[0]).ToHashSet();
 var stages = Rows("tables/Stage.txt").Skip(1).Select(r => r[3]).Concat(daily).ToHashSet();
 Directory.CreateDirectory(Path.Combine(root, "Resources", "Board"));
+foreach (string old in Directory.GetFiles(Path.Combine(root, "Resources", "Board"), "*.bytes")) File.Delete(old);
 foreach (var r in Rows("boards/boards.txt"))
 {
     string name = r[0];

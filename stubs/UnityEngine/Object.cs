@@ -483,7 +483,7 @@ namespace UnityEngine
         {
             return t.IsValueType || t == typeof(string) || typeof(Delegate).IsAssignableFrom(t) || typeof(Object).IsAssignableFrom(t)
                 || t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-                || (t.IsSerializable && !(t.Namespace ?? "").StartsWith("System"));
+                || (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"));
         }
 
         static object CloneValue(object v, Dictionary<object, object> map)
