@@ -32,7 +32,6 @@ public static class TableLoader {
         loadList.Add((TableLoader.Callback)TableTutorial.CreateInstance);
         loadList.Add((TableLoader.Callback)TableShop.CreateInstance);
         loadList.Add((TableLoader.Callback)TableAchievement.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableDailyMission.CreateInstance);
 
         foreach (var loading in loadList)
         {
