@@ -56,6 +56,7 @@ public class AdMobManager : MonoBehaviour
 
     public void DestroyBannerAD()
     {
+        if (bannerView == null) return; // no banner when ads were removed before this start (a restore)
         bannerView.Hide();
         bannerView.Destroy();
     }

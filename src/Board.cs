@@ -140,9 +140,11 @@ public class Board : MonoBehaviour
         StartCoroutine("EffectBoard", boardInfo.listAnswerHint.Count);
         isHintTime = false;
 
-        // When every tile is already placed or correct, SetHint returns orderTileNumber.Length and
-        // the next line throws IndexOutOfRange.
+        // When every tile is already placed or correct, SetHint returns orderTileNumber.Length:
+        // no block is left to point at.
         int i = SetHint();
+        if (i == orderTileNumber.Length)
+            return;
         hintTitleNumber[i] = true;
         StartCoroutine("SetGuideObjectTime", i);
     }

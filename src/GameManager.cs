@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour
             nLastIndex += playerInfo.stageClearList[groupType].Count;
         }
 
-        if (nLastIndex >= TableStage.Get.GetStageSize(Utility.ParseAsEnum<GroupType>(groupType)))
+        if (nLastIndex > TableStage.Get.GetStageSize(Utility.ParseAsEnum<GroupType>(groupType)))
         {
             nLastIndex = playerInfo.stageClearList[groupType].Count;           
         }

@@ -248,14 +248,16 @@ public class Sample :
     
     /// <summary>
     /// The handler is added in OnEnable and removed in OnDisable so a disabled or destroyed
-    /// component never gets sign-in events.
+    /// component never gets sign-in or sign-out events.
     /// </summary>
     private void OnEnable() {
         ELVELIAManager.GetInstance().AddSignInEvent(OnSignCallback);
+        ELVELIAManager.GetInstance().AddSignOutEvent(OnSignCallback);
     }
 
     private void OnDisable() {
         ELVELIAManager.GetInstance().RemoveSignInEvent(OnSignCallback);
+        ELVELIAManager.GetInstance().RemoveSignOutEvent(OnSignCallback);
     }
 
     /// <summary>

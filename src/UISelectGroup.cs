@@ -89,9 +89,7 @@ public class UISelectGroup : UIPopup, IEventListener
 		// together.
 		if (!TutorialManager.Get.StartTutorial(TutorialID.Start_Lobby)) {
 
-			// Only the day-of-month is compared, so a visit on the same day number in a later
-			// month counts as already attended and the popup does not open.
-			if (DateTime.Now.Day - GameManager.Get.Last_Attendance_Date.Day != 0)
+			if (DateTime.Now.Date != GameManager.Get.Last_Attendance_Date.Date)
 				UIPopupManager.Get.Show("UI_Attendance");
 		}
 	}
@@ -150,24 +148,22 @@ public class UISelectGroup : UIPopup, IEventListener
 
 
 	/// <summary>
-	/// Highlights the attendance button whenever the last attendance day-of-month differs from
-	/// today's.
+	/// Highlights the attendance button whenever the last attendance date differs from today's.
 	/// </summary>
 	void AttendanceTime() {
-		bool time = DateTime.Now.Day - GameManager.Get.Last_Attendance_Date.Day == 0 ? false : true;
+		bool time = DateTime.Now.Date == GameManager.Get.Last_Attendance_Date.Date ? false : true;
 
 		Utility.SetVisible(spriteAttendanceHighlight, time);
 	}
 
 	/// <summary>
-	/// The daily highlight shows when at least one tier is both unlocked and not yet done today,
-	/// going by day-of-month.
+	/// The daily highlight shows when at least one tier is both unlocked and not yet done today.
 	/// </summary>
 	void DailyMissionTime() {
-		bool time_Easy = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Easy_Date.Day == 0 ? false : true;
-		bool time_Nomal = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Normal_Date.Day == 0 ? false : true;
-		bool time_Hard = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Hard_Date.Day == 0 ? false : true;
-		bool time_Master = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Master_Date.Day == 0 ? false : true;
+		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
+		bool time_Nomal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
+		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
+		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
 
 		// Every SetButton call must run, even when the date flag is already false, because it
 		// records newly unlocked groups and can show the new-mission message.

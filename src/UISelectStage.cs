@@ -171,16 +171,16 @@ public class UISelectStage : UIPopup, IEventListener
 	}
 
 	void AttendanceTime() {
-		bool time = DateTime.Now.Day - GameManager.Get.Last_Attendance_Date.Day == 0 ? false : true;
+		bool time = DateTime.Now.Date == GameManager.Get.Last_Attendance_Date.Date ? false : true;
 
 		Utility.SetVisible(spriteAttendanceHighlight, time);
 	}
 
 	void DailyMissionTime() {
-		bool time_Easy = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Easy_Date.Day == 0 ? false : true;
-		bool time_Nomal = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Normal_Date.Day == 0 ? false : true;
-		bool time_Hard = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Hard_Date.Day == 0 ? false : true;
-		bool time_Master = DateTime.Now.Day - GameManager.Get.Last_DailyMission_Master_Date.Day == 0 ? false : true;
+		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
+		bool time_Nomal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
+		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
+		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
 
 		time_Easy &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Easy));
 		time_Nomal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Normal));

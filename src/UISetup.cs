@@ -126,14 +126,16 @@ public class UISetup : UIPopup
 	}
 
 	void SetSound() {
-		// Only BGM is applied at once; the SFX value is stored without a further call here.
+		// Only BGM is applied at once; PlaySFX reads the SFX value on each call.
 		GameManager.Get.playerInfo.BGMVolume = UIToggle.current.value;
+		GameManager.Get.SavePlayerInfo();
 
 		SoundManager.Get.ApplyMusicVolume();
 	}
 
 	void SetEffect() {
 		GameManager.Get.playerInfo.SFXVolume = UIToggle.current.value;
+		GameManager.Get.SavePlayerInfo();
 	}
 
 	void OnClickShare() {

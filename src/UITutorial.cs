@@ -243,10 +243,9 @@ public class UITutorial : UIPopup, IEventListener
 	void OnNext ()
 	{
 		StopCoroutine ("SetGuideObjectTime");
-		if(guidebuttonCopy != null)
-		{
-			Destroy (guidebuttonCopy);
-		}
+		// Every copy goes, not only guidebuttonCopy (the last): Highlight makes two, a repeated blink one more.
+		for (int i = 0; i < transformCopyPanel.childCount; i++)
+			if (transformCopyPanel.GetChild (i).name.EndsWith ("(Clone)")) Destroy (transformCopyPanel.GetChild (i).gameObject);
 		if (listTutorial [nowGuide].guideID.Equals ("Starter_Stage_01_Ingame_01") == true) {		//튜토리얼 인트로 도입
 			EventManager.Get.SendGameEvent (GameEventType.TUTORIAL_INTRO);
 		} else if (listTutorial [nowGuide].guideID.Equals ("Start_Lobby_01") == true) {

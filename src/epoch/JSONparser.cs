@@ -248,7 +248,7 @@ namespace epoch
 		private static string ParseToken(ref string s)
 		{
 			s = s.TrimStart();
-			string val = string.Empty;
+			string val = null;
 			
 			if ( s.Length > 0 )
 			{
@@ -288,9 +288,8 @@ namespace epoch
 			string key = string.Empty;
 			
 			string token = ParseToken(ref jsonString);
-			// An empty token ends this level. That covers both end of input and an empty quoted
-			// string "".
-			while(token.Length > 0)
+			// A null token (end of input) ends this level; an empty quoted string "" is a value.
+			while(token != null)
 			{
 				switch (token)
 				{

@@ -72,7 +72,7 @@ namespace UnityEngine
         }
     }
 
-    // Finds a type by simple or namespace-qualified name in every loaded assembly.
+    // Finds a type by simple or namespace-qualified name in the assemblies loaded beside the stand-in (its load context).
     static class Types
     {
         static readonly Dictionary<string, Type> found = new Dictionary<string, Type>();
@@ -80,7 +80,7 @@ namespace UnityEngine
         internal static Type Find(string name)
         {
             if (found.TryGetValue(name, out Type type)) return type;
-            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
+            var all = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Types).Assembly).Assemblies.SelectMany(a =>
             {
                 try { return a.GetTypes(); }
                 catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
