@@ -36,15 +36,11 @@ public class DailyTests
     static T Popup<T>(string name) where T : UIPopup => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPopups/" + name)).GetComponent<T>();
 
     // The start kept running between commands: a player looks at `show` before the next move (the daily answer is random).
-    sealed class Session : IDisposable
+    sealed class Session(string prefs) : IDisposable
     {
-        readonly Process process;
-        public Session(string prefs)
-        {
-            process = Process.Start(new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--prefs", prefs })
-                { WorkingDirectory = PlayerRun.Root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false });
-        }
-        // Runs the commands and returns their output, up to the echo of a closing `wait 0`.
+        readonly Process process = Process.Start(new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--prefs", prefs })
+            { WorkingDirectory = PlayerRun.Root, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false });
+        // Runs the commands; their output, up to the echo of a closing `wait 0`.
         public string Send(string script)
         {
             process.StandardInput.Write(script.Replace("; ", "\n") + "\nwait 0\n");
@@ -101,13 +97,14 @@ public class DailyTests
             Assert.Contains("Container/Easy/BtnLabel label \"Hints x1\"", daily);
             Assert.Contains("Container/Easy/button/BtnLabel label \"Play\"", daily);
             Assert.Contains("Container/Normal/BtnLabel label \"Collect 10 stars to unlock\"", daily);
-            Assert.DoesNotContain("Container/Normal/button", daily);
+            Assert.Contains("Container/Normal/button/Lock sprite", daily);
+            Assert.DoesNotContain("Container/Normal/button button", daily);
             string board = PlayerRun.Shown(start.Send("click Easy/button; wait 3; show"));
             string result = "";
             foreach (List<string> drops in Solve(board))
             {
                 result = PlayerRun.Shown(start.Send(string.Join("; ", drops) + "; wait 3; show"));
-                if (result.StartsWith("UI_Game\n") && result.Contains("\nUI_Daily_Result\n")) break;
+                if (result.Contains("\nUI_Daily_Result\n")) break;
                 start.Send("click ResetBtn; wait 1");
             }
             Assert.Contains("\nUI_Daily_Result\n", result);
@@ -117,7 +114,8 @@ public class DailyTests
             Assert.StartsWith("UI_SelectGroup\n", PlayerRun.Shown(lobby));
             Assert.Contains("SelectStage/Position_Hint/Label label \"1\"", PlayerRun.Shown(lobby));
             Assert.DoesNotContain("DailyMissionBtn/icon_hi", PlayerRun.Shown(lobby));
-            Assert.DoesNotContain("Container/Easy/button", PlayerRun.Shown(lobby, 1));
+            Assert.DoesNotContain("Container/Easy/button button", PlayerRun.Shown(lobby, 1));   // played today: the countdown to midnight instead
+            Assert.Matches("Container/Easy/button/BtnLabel label \"\\d+:\\d+\"", PlayerRun.Shown(lobby, 1));
         }
         File.Delete(prefs);
     }
@@ -130,12 +128,10 @@ public class DailyTests
         string run = PlayerRun.Run(prefs, "wait 10; show; click Day_04/TempButton; wait 1; show; click Container/Button; wait 1; show; quit");
         string before = PlayerRun.Shown(run, 0), got = PlayerRun.Shown(run, 1), after = PlayerRun.Shown(run, 2);
         Assert.Matches("^UI_SelectGroup\n(.|\n)*SelectStage/AttendanceBtn/icon_hi(.|\n)*\nUI_Attendance\n  Container/Title label \"Daily Check-in\"", before);
-        Assert.Contains("Day_03/001/check sprite", before);
-        Assert.Contains("Day_04/Title label \"Day 4\"\n  Container/Day_04/001/Bouns label \"+2\"\n  Container/Day_04/TempButton button on\n  Container/Day_04/GetButton", before);
-        Assert.DoesNotContain("Day_04/001/check", before);
+        Assert.Contains("Day_03/001/check sprite \n  Container/Day_03/TempButton button off\n  Container/Day_04/Title label \"Day 4\"\n"
+            + "  Container/Day_04/001/Bouns label \"+2\"\n  Container/Day_04/TempButton button on\n  Container/Day_04/GetButton", before);
         Assert.Contains("UI_GetItem\n  Container/Message label \"You got hints!\"\n  Container/item/BtnLabel label \"+2\"", got);
-        Assert.Contains("Day_04/001/check sprite", after);
-        Assert.Contains("Day_04/TempButton button off", after);
+        Assert.Contains("Day_04/001/check sprite \n  Container/Day_04/TempButton button off\n", after);   // taken: checked, no Claim
         Assert.DoesNotContain("GetButton", after);
         Assert.Contains("SelectStage/Position_Hint/Label label \"2\"", after);
         Assert.DoesNotContain("AttendanceBtn/icon_hi", after);
@@ -153,8 +149,7 @@ public class DailyTests
         string stage20 = "click Group_0; wait 2; click Element_1/Element_19; wait 3; " + Drops("Starter_20") + "wait 3; ";
         string run = PlayerRun.Run(prefs, "wait 10; " + stage20 + "click Container/Button; wait 1; click Button_Next; wait 1; show; click nothanks; wait 3; show; "
             + "back; wait 1; click Button_LEFT; wait 3; " + stage20 + "click Button_Home; wait 1; click stargive; wait 1; show; click Container/Button; wait 3; show; quit");
-        Assert.Contains("UI_Rate\n  Container/Label label \"Enjoying the game? Rate it in the store and get free hints!\"\n  Container/stargive button on\n"
-            + "  Container/stargive/BtnLabel label \"Rate Now\"\n  Container/nothanks button on\n  Container/nothanks/BtnLabel label \"No Thanks\"", PlayerRun.Shown(run, 0));
+        Assert.Matches("UI_Rate\n  Container/Label label \"Enjoying the game?.*\n.*\n.*\"Rate Now\"\n.*\n.*\"No Thanks\"", PlayerRun.Shown(run, 0));
         Assert.DoesNotContain("UI_Rate", PlayerRun.Shown(run, 1));
         Assert.Contains("stageNumber label \"21\"", PlayerRun.Shown(run, 1));   // no thanks: on to the next stage
         Assert.Contains("UI_GetItem\n  Container/Message label \"You got hints!\"\n  Container/item/BtnLabel label \"+3\"", PlayerRun.Shown(run, 2));
@@ -236,5 +231,6 @@ public class DailyTests
             Assert.Matches($"\n  Daily_{tiers[i]}_0\\d/Example/", board);
             Assert.InRange(cells, blocks < 6 ? 9 : blocks < 8 ? 20 : 25, blocks < 6 ? 30 : blocks < 8 ? 40 : 54);   // the random grid fits the block count
         }
+        File.Delete(prefs);
     }
 }

@@ -54,6 +54,16 @@ namespace UnityEngine
             Resources.Drop();
         }
 
+        static void KillPending()
+        {
+            while (pendingDestroy.Count > 0)
+            {
+                Object[] dying = pendingDestroy.ToArray();
+                pendingDestroy.Clear();
+                foreach (Object o in dying) Life.Kill(o);
+            }
+        }
+
         public static void Step()
         {
             Action[] actions = later.ToArray();
@@ -80,14 +90,11 @@ namespace UnityEngine
             GuiLog.Clear();
             Each("OnGUI");
             pressed.Clear();
+            // What Destroy marked is gone before the end of the frame, and again after its coroutines.
+            KillPending();
             foreach (Coroutine co in coroutines.ToArray())
                 if (!co.done && co.wait is WaitForEndOfFrame && co.owner.gameObject.activeInHierarchy) Life.Advance(co);
-            while (pendingDestroy.Count > 0)
-            {
-                Object[] dying = pendingDestroy.ToArray();
-                pendingDestroy.Clear();
-                foreach (Object o in dying) Life.Kill(o);
-            }
+            KillPending();
             Input.down = Input.up = false;
             Input.keysUp.Clear();
             frame++;

@@ -303,15 +303,14 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public Transform Find(string path)
+        // Children of the same name are each tried for the rest of the path.
+        public Transform Find(string path) { return Find(this, path.Split('/'), 0); }
+        static Transform Find(Transform t, string[] parts, int i)
         {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
+            if (i == parts.Length) return t;
+            foreach (Transform c in t.children)
+                if (c.name == parts[i] && Find(c, parts, i + 1) is Transform found) return found;
+            return null;
         }
     }
 

@@ -92,7 +92,8 @@ namespace UnityEngine
     }
 
     // One object per line: "PATH  Component  Component(field=value;...)", fields separated by two or more spaces or a tab
-    // (a single space when no path holds one). A leading ! makes the object inactive.
+    // (a single space when no path holds one). A leading ! makes the object inactive; a leading + makes a further
+    // sibling of the same name, which the path names from then on.
     static class Prefab
     {
         internal static GameObject Load(string file, string name)
@@ -106,8 +107,8 @@ namespace UnityEngine
                 if (line.Length == 0 || line[0] == '#') continue;
                 string where = file + ":" + number + ": ";
                 List<string> fields = Fields(line);
-                string path = fields[0].TrimStart('!');
-                if (!made.TryGetValue(path, out GameObject go))
+                string path = fields[0].TrimStart('!', '+');
+                if (fields[0].Contains('+') || !made.TryGetValue(path, out GameObject go))
                 {
                     int cut = path.LastIndexOf('/');
                     string parentPath = cut < 0 ? "." : path.Substring(0, cut);
