@@ -11,26 +11,17 @@ public class EventDelegate
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
-	public bool Execute()
-	{
-		if (mCallback == null) return false;
-		mCallback();
-		return true;
-	}
-
 	// By index: a callback may clear and refill the list it is called from.
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
 		for (int i = 0; i < list.Count; ++i)
-			if (list[i] != null) list[i].Execute();
+			if (list[i] != null && list[i].mCallback != null) list[i].mCallback();
 	}
 }
 
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public string pressedSprite;
 
@@ -57,11 +48,7 @@ public class UIButton : MonoBehaviour
 
 	public void OnClick()
 	{
-		if (!isEnabled || !gameObject.activeInHierarchy) return;
-		UIButton prev = current;
-		current = this;
-		EventDelegate.Execute(onClick);
-		current = prev;
+		if (isEnabled && gameObject.activeInHierarchy) EventDelegate.Execute(onClick);
 	}
 }
 

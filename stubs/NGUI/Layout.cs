@@ -14,13 +14,8 @@ public class UIWrapContent : MonoBehaviour
 
 	protected List<Transform> mChildren = new List<Transform>();
 
-	protected virtual void Start()
-	{
-		SortBasedOnScrollMovement();
-	}
-
 	// Every child, inactive ones too, top to bottom (child order among equals).
-	public virtual void SortBasedOnScrollMovement()
+	protected virtual void Start()
 	{
 		List<Transform> children = new List<Transform>();
 		for (int i = 0; i < transform.childCount; ++i) children.Add(transform.GetChild(i));

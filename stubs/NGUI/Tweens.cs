@@ -1,12 +1,9 @@
-// Stands in for NGUI's tweens. Nothing animates here: an enabled tween sets its end value at once (duration and
-// delay are only recorded) and switches itself off the next frame, as a finished NGUI tween does.
+// Stands in for NGUI's tweens. Nothing animates here: an enabled tween sets its end value at once and switches
+// itself off the next frame, as a finished NGUI tween does.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 1f;
-	public float delay;
-
 	public void ResetToBeginning() { Apply(false); }
 
 	protected abstract void Apply(bool atEnd);

@@ -134,7 +134,7 @@ public static class AndroidPluginStandIn
         {
             GameObject go = GameObject.Find(objectName);
             if (go == null) Debug.Log("[Platform] no object " + objectName + " for " + callback);
-            else go.SendMessage(callback, json);
+            else go.SendMessage(callback, json, SendMessageOptions.RequireReceiver);
         });
     }
 

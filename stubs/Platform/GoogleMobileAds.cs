@@ -13,7 +13,7 @@ namespace GoogleMobileAds.Api
         public override string ToString() { return width + "x" + height; }
     }
 
-    public enum AdPosition { Top, Bottom, Center }
+    public enum AdPosition { Bottom }
 
     public class AdRequest
     {
@@ -29,7 +29,6 @@ namespace GoogleMobileAds.Api
             Debug.Log("[AdMob] BannerView " + adUnitId + " " + adSize + " " + position);
         }
         public void LoadAd(AdRequest request) { Debug.Log("[AdMob] LoadAd " + adUnitId); }
-        public void Show() { Debug.Log("[AdMob] Show " + adUnitId); }
         public void Hide() { Debug.Log("[AdMob] Hide " + adUnitId); }
         public void Destroy() { Debug.Log("[AdMob] Destroy " + adUnitId); }
     }

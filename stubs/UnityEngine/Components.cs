@@ -1,5 +1,5 @@
 // Stands in for Unity's built-in components and the Android bridge: Camera (screen x,y = world x,y), Physics.RaycastAll
-// over BoxColliders, and plain recorders for AudioSource, AudioListener, Animator, Animation, ParticleSystem;
+// over BoxColliders, a plain recorder for AudioSource; AudioListener, Animator, Animation, ParticleSystem animate nothing;
 // AndroidJavaObject dispatches CallStatic to the stand-in registered for its Java class.
 using System;
 using System.Collections.Generic;
@@ -27,16 +27,10 @@ namespace UnityEngine
             }
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, transform.position.z), new Vector3(0, 0, 1)); }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(position); }
     }
 
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class BoxCollider : Collider
+    public class BoxCollider : Component
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
@@ -44,18 +38,18 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // Active, enabled BoxColliders whose world rectangle (center and size scaled by the lossy scale) holds the ray's x,y.
+        // BoxColliders on active objects whose world rectangle (center and size scaled by the lossy scale) holds the ray's x,y.
         public static RaycastHit[] RaycastAll(Ray ray)
         {
             var hits = new List<RaycastHit>();
             foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy))
-                foreach (BoxCollider box in go.GetComponents<BoxCollider>().Where(b => b.enabled))
+                foreach (BoxCollider box in go.GetComponents<BoxCollider>())
                 {
                     Vector3 scale = box.transform.lossyScale;
                     Vector3 c = box.transform.TransformPoint(box.center);
                     float hx = Math.Abs(box.size.x * scale.x) / 2, hy = Math.Abs(box.size.y * scale.y) / 2;
                     if (Math.Abs(ray.origin.x - c.x) <= hx && Math.Abs(ray.origin.y - c.y) <= hy)
-                        hits.Add(new RaycastHit { collider = box, point = new Vector3(ray.origin.x, ray.origin.y, c.z), distance = c.z - ray.origin.z });
+                        hits.Add(new RaycastHit { collider = box });
                 }
             return hits.ToArray();
         }
@@ -77,23 +71,19 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public readonly List<string> triggers = new List<string>();   // every SetTrigger, in order
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Loop = 2 }
 
     public struct Keyframe
     {
-        public float time { get; set; }
-        public float value { get; set; }
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+        public Keyframe(float time, float value) { }
     }
 
     public class AnimationCurve
     {
-        public Keyframe[] keys { get; set; }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public AnimationCurve(params Keyframe[] keys) { }
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
@@ -104,34 +94,20 @@ namespace UnityEngine
     {
         public bool legacy { get; set; }
         public WrapMode wrapMode { get; set; }
-        public readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();   // "path:Type.property"
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-        {
-            curves[relativePath + ":" + type.Name + "." + propertyName] = curve;
-        }
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
     }
 
-    // Records its clips and what was played; the curves are not applied.
+    // Keeps its clips by name; nothing is animated.
     public class Animation : Behaviour
     {
         public readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        public string playing { get; private set; }   // the clip last played, null once stopped
-        public bool isPlaying { get { return playing != null; } }
         public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
-        public bool Play(string animation)
-        {
-            if (!clips.ContainsKey(animation)) return false;
-            playing = animation;
-            return true;
-        }
-        public void Stop() { playing = null; }
+        public bool Play(string animation) { return clips.ContainsKey(animation); }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class AndroidJavaObject
@@ -142,7 +118,7 @@ namespace UnityEngine
         };
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public AndroidJavaObject(string className) { this.className = className; }
 
         public void CallStatic(string methodName, params object[] args) { Dispatch(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args)

@@ -33,9 +33,9 @@ namespace UnityEngine
         }
 
         public static void Later(Action a) { later.Add(a); }
-        public static void MouseDown(float x, float y) { Input.mousePosition = new Vector3(x, y); Input.held = Input.down = true; }
+        public static void MouseDown(float x, float y) { Input.mousePosition = new Vector3(x, y); Input.down = true; }
         public static void MouseMove(float x, float y) { Input.mousePosition = new Vector3(x, y); }
-        public static void MouseUp(float x, float y) { Input.mousePosition = new Vector3(x, y); Input.held = false; Input.up = true; }
+        public static void MouseUp(float x, float y) { Input.mousePosition = new Vector3(x, y); Input.up = true; }
         public static void KeyUp(KeyCode k) { Input.keysUp.Add(k); }
         public static void PressGuiButton(string text) { pressed.Add(text); }
 
@@ -49,7 +49,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); later.Clear();
             pressed.Clear(); GuiLog.Clear();
             frame = 0; time = 0; QuitRequested = false;
-            Input.held = Input.down = Input.up = false; Input.keysUp.Clear(); Input.mousePosition = Vector3.zero;
+            Input.down = Input.up = false; Input.keysUp.Clear(); Input.mousePosition = Vector3.zero;
             PlayerPrefs.data = null;
             Resources.Drop();
         }
@@ -114,14 +114,13 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return (float)EngineHost.time; } }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
-        internal static bool held, down, up;
+        internal static bool down, up;
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
@@ -130,11 +129,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogWarning(object message, Object context = null) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
     }
 
@@ -186,7 +182,6 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }
 
     // Layers named in the project's settings are not here: a name gets the next free user layer (8 and up) on first use.

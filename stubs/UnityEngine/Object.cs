@@ -22,14 +22,12 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !Dead(o); }
         public override bool Equals(object o) { return (o == null || o is Object) && this == (o as Object); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { if (obj != null) EngineHost.pendingDestroy.Add(obj); }
         public static void DestroyImmediate(Object obj) { Life.Kill(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, null); }
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object { return (T)Clone(original, parent, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, position, rotation); }
 
         public static Object FindObjectOfType(Type type)
@@ -80,8 +78,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool isStatic { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name = "New Game Object") : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -91,8 +88,6 @@ namespace UnityEngine
             components.Add(transform);
             if (!asset) EngineHost.objects.Add(this);
         }
-
-        public GameObject gameObject { get { return this; } }
 
         public bool activeInHierarchy
         {
@@ -127,22 +122,19 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
+            Collect(this, found);
+            return found.FirstOrDefault();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             found.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, found);
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, found);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -183,15 +175,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -202,7 +187,6 @@ namespace UnityEngine
             get { return isEnabled; }
             set { if (isEnabled == value) return; isEnabled = value; if (gameObject != null) Life.Refresh(gameObject); }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -211,8 +195,7 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Run(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
             MethodInfo m = Life.FindMessage(GetType(), methodName, value != null);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
@@ -244,14 +227,13 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) Life.Finish(co); }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
@@ -262,7 +244,7 @@ namespace UnityEngine
         internal double readyTime;
     }
 
-    // Transforms carry translation and scale; rotation is stored but not applied.
+    // Transforms carry translation and scale; rotation is not kept.
     public class Transform : Component
     {
         internal Transform parentT;
@@ -271,7 +253,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Quaternion localRotation { get; set; }
 
         public Vector3 position
         {
@@ -284,8 +266,7 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 p) { return Life.Divide(p - position, lossyScale); }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p, bool worldPositionStays = true)
         {
             if (ReferenceEquals(p, parentT)) return;
             for (Transform t = p; t != null; t = t.parentT) if (t == this) return;

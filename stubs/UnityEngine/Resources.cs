@@ -14,7 +14,6 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
         internal TextAsset(byte[] bytes) { this.bytes = bytes; }
         public byte[] bytes { get; }
         public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
@@ -212,7 +211,6 @@ namespace UnityEngine
             if (type == typeof(bool)) return bool.Parse(text);
             if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
             if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
-            if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
             return Convert.ChangeType(text, type, inv);
         }
     }
@@ -221,8 +219,7 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions compact = new JsonSerializerOptions { IncludeFields = true };
         static readonly JsonSerializerOptions pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint) { return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : compact); }
+        public static string ToJson(object obj, bool prettyPrint = false) { return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : compact); }
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, compact); }
     }
 }
