@@ -7,20 +7,11 @@ using UnityEngine;
 [Collection("InProcessGame")]   // players are saved, and the rules run, through the game in this process
 public class DailyTests
 {
-    static void Fresh(string prefs)
-    {
-        EngineHost.Reset();
-        EngineHost.ResourcesRoot = Path.Combine(PlayerRun.Root, "Resources");
-        EngineHost.PrefsFile = prefs;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        new GameObject("SoundManager").AddComponent<SoundManager>();
-    }
-
     // A returning player with the starter tutorials done, saved through the game's own save.
     static string Saved(int starter, Action<PlayerInfo> more)
     {
         string prefs = PlayerRun.NewPrefs();
-        Fresh(prefs);
+        PlayerRun.Fresh(prefs);
         PlayerInfo info = GameManager.Get.playerInfo;
         foreach (TutorialID id in Enum.GetValues<TutorialID>().Where(id => id != TutorialID.Starter_Stage_40)) info.tutorialState[id.ToString()] = true;
         info.stageClearList["Stage_Group_11"] = Enumerable.Range(1, starter).ToList();
@@ -166,7 +157,7 @@ public class DailyTests
     [Fact]
     public void TiersOpenByTheirRuleAndOncePerDay()
     {
-        Fresh(null);
+        PlayerRun.Fresh(null);
         GameManager game = GameManager.Get;
         UIDaily daily = Popup<UIDaily>("UI_Daily");
         string Tiers()
@@ -194,7 +185,7 @@ public class DailyTests
     [Fact]
     public void AttendanceSlotIsTheDayCountModSevenOnANewDate()
     {
-        Fresh(null);
+        PlayerRun.Fresh(null);
         GameManager game = GameManager.Get;
         UIAttendance attendance = Popup<UIAttendance>("UI_Attendance");
         string Slots(int days, DateTime last)

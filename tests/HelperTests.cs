@@ -125,18 +125,10 @@ public class HelperTests
 
     // Nothing a user does calls GameManager.OnRestartApplication, and the game and the engine stand-in keep static state:
     // the game runs here in a load context of its own, with fresh statics that go with it.
-    sealed class OwnGame : AssemblyLoadContext
-    {
-        public OwnGame() : base(true) { }
-        protected override Assembly Load(AssemblyName name) =>
-            name.Name is "Game" or "Stubs" or "Player" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
-        public Type Get(string assembly, string type) => LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
-    }
-
     [Fact]
     public void RestartApplicationStartsOverAtTheIntroFromWhatWasSaved()
     {
-        OwnGame game = new OwnGame();
+        PlayerRun.OwnGame game = new PlayerRun.OwnGame();
         using (game.EnterContextualReflection())
         {
             Type host = game.Get("Stubs", "UnityEngine.EngineHost");

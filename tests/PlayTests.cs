@@ -14,20 +14,11 @@ public class PlayTests
         return string.Concat(line.Split('\t').Skip(3).Select(f => f.Split(' ')).Select(f => "drag " + f[0] + " TileContainer_" + f[2] + "; wait 1; "));
     }
 
-    static void Fresh(string prefs)
-    {
-        EngineHost.Reset();
-        EngineHost.ResourcesRoot = Path.Combine(PlayerRun.Root, "Resources");
-        EngineHost.PrefsFile = prefs;
-        new GameObject("GameManager").AddComponent<GameManager>();
-        new GameObject("SoundManager").AddComponent<SoundManager>();
-    }
-
     // A returning player with the tutorials of the cleared starter stages done (40's aside), saved through the game's own save.
     static string SavedPlayer(int starter, int group1 = 0, int hints = 0)
     {
         string prefs = PlayerRun.NewPrefs();
-        Fresh(prefs);
+        PlayerRun.Fresh(prefs);
         PlayerInfo info = GameManager.Get.playerInfo;
         foreach (TutorialID id in Enum.GetValues<TutorialID>().Where(id => (int)id <= starter && id != TutorialID.Starter_Stage_40)) info.tutorialState[id.ToString()] = true;
         info.stageClearList["Stage_Group_11"] = Enumerable.Range(1, starter).ToList();
@@ -157,7 +148,7 @@ public class PlayTests
     [Fact]
     public void StackedTilesCancelInPairs()
     {
-        Fresh(null);
+        PlayerRun.Fresh(null);
         TileContainer cell = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Tile/TileContainer")).GetComponent<TileContainer>();
         Tile[] tiles = new[] { "Tile_01", "Tile_02", "Tile_03" }.Select(image =>
         {
@@ -180,7 +171,7 @@ public class PlayTests
     [Fact]
     public void ClearStateAndNextIndexFollowTheClearList()
     {
-        Fresh(null);
+        PlayerRun.Fresh(null);
         GameManager game = GameManager.Get;
         game.m_cElveliaUser = new MellaNix.ELVELIAUser(new MellaNix.JSONObject("{\"id\":\"t\"}"));
         (int, StageState) At(string group, int n) => (game.GroupLastIndex(group), game.StageClearState(group, n));

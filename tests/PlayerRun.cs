@@ -1,4 +1,7 @@
 using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.Loader;
+using UnityEngine;
 
 // Runs the start (Player) in a fresh process, as a user does: a command script on standard input, its output back.
 public static class PlayerRun
@@ -39,5 +42,24 @@ public static class PlayerRun
         string part = parts[which + 1];
         int end = part.IndexOf("\n> ");
         return end < 0 ? part : part.Substring(0, end + 1);
+    }
+
+    // A fresh engine and a GameManager on this prefs file, in this process (the game's own save and rules).
+    public static void Fresh(string prefs)
+    {
+        EngineHost.Reset();
+        EngineHost.ResourcesRoot = Path.Combine(Root, "Resources");
+        EngineHost.PrefsFile = prefs;
+        new GameObject("GameManager").AddComponent<GameManager>();
+        new GameObject("SoundManager").AddComponent<SoundManager>();
+    }
+
+    // The game, the stand-ins and the start loaded anew, with fresh static state that goes with them.
+    public sealed class OwnGame : AssemblyLoadContext
+    {
+        public OwnGame() : base(true) { }
+        protected override Assembly Load(AssemblyName name) =>
+            name.Name is "Game" or "Stubs" or "Player" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        public Type Get(string assembly, string type) => LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
     }
 }

@@ -133,14 +133,6 @@ public class InProcessGame { }
 [Collection("InProcessGame")]
 public class ShopPaidTests
 {
-    sealed class OwnGame : AssemblyLoadContext
-    {
-        public OwnGame() : base(true) { }
-        protected override Assembly Load(AssemblyName name) =>
-            name.Name is "Game" or "Stubs" or "Player" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
-        public Type Get(string assembly, string type) => LoadFromAssemblyName(new AssemblyName(assembly)).GetType(type, true);
-    }
-
     [Fact]
     public void PaidItemsAreConsumedAndGrantHintsNoAdsRemovesBanner()
     {
@@ -148,7 +140,7 @@ public class ShopPaidTests
         TextReader input = Console.In;
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
-        OwnGame game = new OwnGame();
+        PlayerRun.OwnGame game = new PlayerRun.OwnGame();
         try
         {
             game.Get("Stubs", "UnityEngine.EngineHost").GetField("ResourcesRoot").SetValue(null, Path.Combine(PlayerRun.Root, "Resources"));
