@@ -3,9 +3,8 @@ using System.IO;
 using System.Text;
 
 /// <summary>
-/// Reads back what BinaryEncoder writes: BitConverter's (the machine's) byte order, long and ulong as
-/// two 32-bit halves, low half first. A read past the end of the stream returns false and leaves
-/// the value at its default; it throws nothing.
+/// Reads back what BinaryEncoder writes, in BitConverter's (the machine's) byte order. A read past
+/// the end of the stream returns false and leaves the value at its default; it throws nothing.
 /// </summary>
 public class BinaryDecoder
 {
@@ -18,20 +17,6 @@ public class BinaryDecoder
 	public BinaryDecoder (Stream stream)
 	{
 		this.stream = stream;
-	}
-	
-	public bool Decode (out bool value)
-	{
-		byte[] buffer;
-		value = Read (sizeof(bool), out buffer) && BitConverter.ToBoolean (buffer, 0);
-		return buffer != null;
-	}
-	
-	public bool Decode (out byte value)
-	{
-		byte[] buffer;
-		value = Read (1, out buffer) ? buffer[0] : (byte)0;
-		return buffer != null;
 	}
 	
 	/// <summary>
@@ -52,24 +37,10 @@ public class BinaryDecoder
 		return buffer != null;
 	}
 	
-	public bool Decode (out double value)
-	{
-		byte[] buffer;
-		value = Read (sizeof(double), out buffer) ? BitConverter.ToDouble (buffer, 0) : 0;
-		return buffer != null;
-	}
-	
 	public bool Decode (out float value)
 	{
 		byte[] buffer;
 		value = Read (sizeof(float), out buffer) ? BitConverter.ToSingle (buffer, 0) : 0;
-		return buffer != null;
-	}
-	
-	public bool Decode (out short value)
-	{
-		byte[] buffer;
-		value = Read (sizeof(short), out buffer) ? BitConverter.ToInt16 (buffer, 0) : (short)0;
 		return buffer != null;
 	}
 	
@@ -80,35 +51,11 @@ public class BinaryDecoder
 		return buffer != null;
 	}
 	
-	public bool Decode (out long value)
-	{
-		ulong bits;
-		bool success = Decode (out bits);
-		value = (long)bits;
-		return success;
-	}
-	
 	public bool Decode (out ushort value)
 	{
 		byte[] buffer;
 		value = Read (sizeof(ushort), out buffer) ? BitConverter.ToUInt16 (buffer, 0) : (ushort)0;
 		return buffer != null;
-	}
-	
-	public bool Decode (out uint value)
-	{
-		byte[] buffer;
-		value = Read (sizeof(uint), out buffer) ? BitConverter.ToUInt32 (buffer, 0) : 0;
-		return buffer != null;
-	}
-	
-	public bool Decode (out ulong value)
-	{
-		uint low, high;
-		value = 0;
-		if (!Decode (out low) || !Decode (out high)) return false;
-		value = ((ulong)high << 32) | low;
-		return true;
 	}
 	
 	/// <summary>

@@ -120,7 +120,7 @@ public class TableDailyMission : ITable
     }
 
     /// <summary>
-    /// True when any group has UnlockType.NONE; all groups are scanned.
+    /// True when any group has UnlockType.None; all groups are scanned.
     /// </summary>
     public bool HasUnlockTypeNone() {
 

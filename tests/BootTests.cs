@@ -1,4 +1,4 @@
-// Job 1 through the start: the intro runs its patch and sign-in, then the lobby.
+// Boot through the start: the intro runs its patch and sign-in, then the lobby.
 public class BootTests
 {
     [Fact]

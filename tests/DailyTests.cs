@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using db;
 using UnityEngine;
 
-// Jobs 7 (daily missions), 8 (attendance) and 9 (the rate prompt) through the start, and the rules they rest on.
+// Daily missions, attendance and the rate prompt through the start, and the rules they rest on.
 [Collection("InProcessGame")]   // players are saved, and the rules run, through the game in this process
 public class DailyTests
 {

@@ -5,7 +5,7 @@ using System.Text;
 using epoch;
 using XOR;
 
-// Job 19: the helper calls the code offers, called as the code would, and the rules they rest on.
+// The helper calls the code offers, called as the code would, and the rules they rest on.
 public class HelperTests
 {
     [Serializable]
@@ -74,21 +74,17 @@ public class HelperTests
     {
         MemoryStream stream = new MemoryStream();
         BinaryEncoder encoder = new BinaryEncoder(stream);
-        encoder.Encode(true); encoder.Encode((byte)200); encoder.Encode('한'); encoder.Encode(-2.5); encoder.Encode(0.1f);
-        encoder.Encode((short)-7); encoder.Encode(long.MinValue); encoder.Encode((ushort)65535); encoder.Encode(4000000000u);
-        encoder.Encode(ulong.MaxValue - 1); encoder.Encode(new byte[] { 1, 2, 3 });
-        Assert.Equal(1 + 1 + 2 + 8 + 4 + 2 + 8 + 2 + 4 + 8 + 3, stream.Length);
+        encoder.Encode('한'); encoder.Encode(0.1f); encoder.Encode(-7); encoder.Encode((ushort)65535); encoder.Encode(new byte[] { 1, 2, 3 });
+        Assert.Equal(2 + 4 + 4 + 2 + 3, stream.Length);
 
         BinaryDecoder decoder = new BinaryDecoder(new MemoryStream(stream.ToArray()));
         byte[] bytes = new byte[3];
-        Assert.True(decoder.Decode(out bool b) & decoder.Decode(out byte u8) & decoder.Decode(out char c) & decoder.Decode(out double d)
-            & decoder.Decode(out float f) & decoder.Decode(out short s) & decoder.Decode(out long l) & decoder.Decode(out ushort u16)
-            & decoder.Decode(out uint u32) & decoder.Decode(out ulong u64) & decoder.Decode(bytes));
-        Assert.Equal((true, (byte)200, '한', -2.5, 0.1f, (short)-7, long.MinValue, (ushort)65535, 4000000000u, ulong.MaxValue - 1),
-            (b, u8, c, d, f, s, l, u16, u32, u64));
+        Assert.True(decoder.Decode(out char c) & decoder.Decode(out float f) & decoder.Decode(out int i) & decoder.Decode(out ushort u16)
+            & decoder.Decode(bytes));
+        Assert.Equal(('한', 0.1f, -7, (ushort)65535), (c, f, i, u16));
         Assert.Equal(new byte[] { 1, 2, 3 }, bytes);
-        Assert.False(decoder.Decode(out bool more));
-        Assert.False(more);
+        Assert.False(decoder.Decode(out int more));
+        Assert.Equal(0, more);
     }
 
     [Fact]

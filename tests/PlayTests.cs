@@ -1,7 +1,8 @@
 using db;
 using UnityEngine;
 
-// Jobs 2-6, 15, 16 and Back in stage select and in a game (17) through the start; then the rules they rest on.
+// Lobby, stage select, play, in-game tools, tutorials, achievements, analytics and Back in stage select and in a game
+// through the start; then the rules they rest on.
 [Collection("InProcessGame")]   // the saved players and the rules run the game in this process
 public class PlayTests
 {

@@ -45,13 +45,11 @@ public class RulesTests
             Assert.False(new DB_StageList().Decode(new BinaryDecoder(new MemoryStream(bytes, 0, cut))));
 
         MemoryStream stream = new MemoryStream();
-        new BinaryEncoder(stream).Encode(-5L);
+        new BinaryEncoder(stream).Encode((ushort)5);
         BinaryDecoder decoder = new BinaryDecoder(new MemoryStream(stream.ToArray()));
-        long value;
-        int more;
-        Assert.True(decoder.Decode(out value));
-        Assert.Equal(-5L, value);
-        Assert.False(decoder.Decode(out more));
+        int value;
+        Assert.False(decoder.Decode(out value));
+        Assert.Equal(0, value);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Job 18 through the start: the platform SDK sample screen (Sample.cs) on the plugin stand-in.
+// The platform SDK sample screen (Sample.cs) through the start, on the plugin stand-in.
 public class SampleTests
 {
     // Each button that needs a user, and the plugin call it makes.

@@ -1,4 +1,4 @@
-// Jobs 10-14 and 17 through the start: shop, rewarded ad, banner and interstitial, settings, platform popup, Back.
+// Through the start: shop, rewarded ad, banner and interstitial, settings, platform popup, Back.
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -1,6 +1,6 @@
 // Stands in for Unity's Resources folder and its assets: Resources.Load reads Resources/<path>.* under
-// EngineHost.ResourcesRoot as a TextAsset, a GameObject built from a prefab description (format in the shared brief),
-// or a placeholder AudioClip / RuntimeAnimatorController. Also JsonUtility.
+// EngineHost.ResourcesRoot as a TextAsset, a GameObject built from a prefab description (format: see class Prefab
+// below, and the README), or a placeholder AudioClip / RuntimeAnimatorController. Also JsonUtility.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
