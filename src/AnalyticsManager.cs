@@ -25,14 +25,14 @@ public class AnalyticsManager
     {
         string eventName = stageFirst ? "StageFirstClear" : "StageClear";
         FirebaseAnalytics.LogEvent(eventName,
-            new Parameter("UserID", GameManager.Get.m_cElveliaUser.ELVELIAUserID),
+            new Parameter("UserID", GameManager.Get.m_cElveliaUser != null ? GameManager.Get.m_cElveliaUser.ELVELIAUserID : string.Empty),
             new Parameter("StageGroupName", groupType),
             new Parameter("StageGroupNumber", stageNumber));
     }
     public void EventAnalyticItemUse(string groupType, int stageNumber, int count)
     {
         FirebaseAnalytics.LogEvent("UseItem",
-            new Parameter("UserID", GameManager.Get.m_cElveliaUser.ELVELIAUserID),
+            new Parameter("UserID", GameManager.Get.m_cElveliaUser != null ? GameManager.Get.m_cElveliaUser.ELVELIAUserID : string.Empty),
             new Parameter("StageGroupName", groupType),
             new Parameter("StageGroupNumber", stageNumber),
             new Parameter("ItemCount", count));
@@ -41,7 +41,7 @@ public class AnalyticsManager
     public void EventAnalyticItemGet(string getType, int count)
     {
         FirebaseAnalytics.LogEvent("GetItem",
-             new Parameter("UserID", GameManager.Get.m_cElveliaUser.ELVELIAUserID),
+             new Parameter("UserID", GameManager.Get.m_cElveliaUser != null ? GameManager.Get.m_cElveliaUser.ELVELIAUserID : string.Empty),
             new Parameter("GetItemType", getType),
             new Parameter("GetItemCount", count));
     }

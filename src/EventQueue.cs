@@ -82,8 +82,9 @@ public class EventQueue<TEvent, TArgument, HandlerType> where HandlerType : Gene
                 {
                     gameEventListenerList[i].OnHandleEvent(gameEventType, args);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    UnityEngine.Debug.LogException(e);
                 }
             }
         }
@@ -96,7 +97,8 @@ public class EventQueue<TEvent, TArgument, HandlerType> where HandlerType : Gene
         {
             for (int n = 0; n < removedGameEventListenerList.Count; ++n)
             {
-                gameEventListenerList.Remove(removedGameEventListenerList[n]);
+                if (!gameEventListenerList.Remove(removedGameEventListenerList[n]))
+                    newGameEventListenerList.Remove(removedGameEventListenerList[n]);
             }
             removedGameEventListenerList.Clear();
         }
@@ -107,7 +109,7 @@ public class EventQueue<TEvent, TArgument, HandlerType> where HandlerType : Gene
         var listeners = gameEventListenerList.ToArray();
         for (int i = 0; i < listeners.Length; i++)
         {
-            if (listeners[i].GetType().IsSubclassOf(type))
+            if (listeners[i].GetType() == type || listeners[i].GetType().IsSubclassOf(type))
             {
                 RemoveEventListener(listeners[i]);
             }

@@ -115,8 +115,10 @@ public class InitalizeManager : MonoBehaviour
         {
             OnUpdate();
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
+            Progress = PatchStep.Fail;
         }
     }
 

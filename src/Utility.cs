@@ -133,12 +133,12 @@ public static class Utility
 
 	public static string Encrypt (string p_data)
 	{
-		DESCryptoServiceProvider des = new DESCryptoServiceProvider ();
+		using DESCryptoServiceProvider des = new DESCryptoServiceProvider ();
 		des.Key = Encoding.ASCII.GetBytes ("YOUR_KEY");
 		des.IV = Encoding.ASCII.GetBytes ("YOUR_KEY");
 
-		MemoryStream memoryStream = new MemoryStream ();
-		CryptoStream cryptoStream = new CryptoStream (memoryStream, des.CreateEncryptor (), CryptoStreamMode.Write);
+		using MemoryStream memoryStream = new MemoryStream ();
+		using CryptoStream cryptoStream = new CryptoStream (memoryStream, des.CreateEncryptor (), CryptoStreamMode.Write);
 
 
 		byte[] inputdata = Encoding.UTF8.GetBytes (p_data.ToCharArray ());
@@ -150,12 +150,12 @@ public static class Utility
 
 	public static string Decrypt (string p_data)
 	{
-		DESCryptoServiceProvider des = new DESCryptoServiceProvider ();
+		using DESCryptoServiceProvider des = new DESCryptoServiceProvider ();
 		des.Key = Encoding.ASCII.GetBytes ("YOUR_KEY");
 		des.IV = Encoding.ASCII.GetBytes ("YOUR_KEY");
 
-		MemoryStream memoryStream = new MemoryStream ();
-		CryptoStream cryptoStream = new CryptoStream (memoryStream, des.CreateDecryptor (), CryptoStreamMode.Write);
+		using MemoryStream memoryStream = new MemoryStream ();
+		using CryptoStream cryptoStream = new CryptoStream (memoryStream, des.CreateDecryptor (), CryptoStreamMode.Write);
 
 
 		byte[] inputdata = Convert.FromBase64String (p_data);

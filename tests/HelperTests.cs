@@ -28,6 +28,9 @@ public class HelperTests
         Assert.True(JSONparser.Parse("{\"a\":\"\", \"b\":{\"c\":12}, \"d\":[{\"e\":\"\\u00e9\\n\\\"\"}]}", (depth, key, value, args) => tokens.Add(depth + " " + key + "=" + value)));
         Assert.Equal(new[] { "0 ={", "1 a=", "1 b={", "2 c=12", "1 c=}", "1 d=[", "2 ={", "3 e=é\n\"", "2 e=}", "1 =]", "0 d=}" }, tokens);
         Assert.False(JSONparser.Parse("{\"a\":{\"b\":1}", (depth, key, value, args) => { }));   // left open
+        tokens.Clear();
+        JSONparser.Parse("{\"n\":[1, \"x\"]}", (depth, key, value, args) => tokens.Add(depth + " " + key + "=" + value));
+        Assert.Equal(new[] { "0 ={", "1 n=[", "2 =1", "2 =x", "1 =]", "0 n=}" }, tokens);   // plain values in an array
 
         JSONparser.KVList root = JSONparser.Parse("[{\"id\":\"6\",\"name\":\"\"},{\"id\":\"2\"}]");
         JSONparser.KVList list = (JSONparser.KVList)Assert.Single(root.list).value;
@@ -103,6 +106,28 @@ public class HelperTests
         Assert.Equal(GameEventType.RewardedVideoAD, EventManager.GetGameEventFromString("RewardedVideoAD"));
         Assert.Equal(GameEventType.None, EventManager.GetGameEventFromString("rewardedvideoad"));
         Assert.Equal(GameEventType.None, EventManager.GetGameEventFromString("NoSuchEvent"));
+    }
+
+    class Listener : IEventListener
+    {
+        public Action<Listener> onEvent;
+        public int count;
+        public void OnHandleEvent(GameEventType type, object[] args) { count++; onEvent?.Invoke(this); }
+    }
+
+    [Fact]
+    public void EventQueueRemovesListenersOfATypeAndOnesAddedAndRemovedDuringASend()
+    {
+        EventQueue<GameEventType, object[], IEventListener> queue = new EventQueue<GameEventType, object[], IEventListener>();
+        Listener sender = new Listener(), late = new Listener();
+        sender.onEvent = l => { queue.AddEventListener(late); queue.RemoveEventListener(late); };
+        queue.AddEventListener(sender);
+        queue.SendEvent(GameEventType.None, null);
+        sender.onEvent = null;
+        queue.SendEvent(GameEventType.None, null);
+        Assert.Equal((2, 0), (sender.count, late.count));
+        queue.Remove(typeof(Listener));
+        Assert.False(queue.Contains(sender));
     }
 
     [Fact]

@@ -174,7 +174,7 @@ public class PlayTests
     {
         PlayerRun.Fresh(null);
         GameManager game = GameManager.Get;
-        game.m_cElveliaUser = new MellaNix.ELVELIAUser(new MellaNix.JSONObject("{\"id\":\"t\"}"));
+        Assert.Null(game.m_cElveliaUser);   // no platform user yet: a clear still logs its event
         (int, StageState) At(string group, int n) => (game.GroupLastIndex(group), game.StageClearState(group, n));
         Assert.Equal(new[] { (1, StageState.Play), (1, StageState.NoPlay) }, new[] { At("Stage_Group_1", 1), At("Stage_Group_1", 2) });
         for (int n = 1; n <= 19; n++) game.GroupADD("Stage_Group_1", n);

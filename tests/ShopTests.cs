@@ -122,6 +122,9 @@ public class ShopTests
         bridge.PurchaseProduct_Failed_Callback("{\"success_callback_num\":2,\"failed_callback_num\":3,\"errorCode\":1}");
         Assert.Equal(new[] { "exit ExitOK", "flag F", "failed BILLING_RESPONSE_RESULT_USER_CANCELED" }, got);
         Assert.Empty(native.mHandlerMap()); // a failed purchase clears its success handler too
+        native.onSignOutDelegate += u => got.Add("out " + u.ELVELIAUserID);
+        bridge.LogoutELVELIAUser_callback("{\"id\":\"\"}");
+        Assert.Equal("out ", got.Last());
     }
 }
 

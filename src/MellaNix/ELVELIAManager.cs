@@ -45,6 +45,8 @@ namespace MellaNix
             else
             {
                 _instance = new ELVELIAManager();
+                _nativeBridge.onSignInDelegate += user => _instance._elveliaUser = null;
+                _nativeBridge.onSignOutDelegate += user => _instance._elveliaUser = null;
                 // Settings must be loaded before anything reads them. InitializePurchase reads
                 // them later, and if loading fails both values stay null.
                 ELVELIASettings.Load();
@@ -307,9 +309,8 @@ namespace MellaNix
 
         public ELVELIAUser GetCurrentUser()
         {
-            // The user is fetched from the bridge once and then cached. Later logins or logouts do
-            // not refresh it through this method. If the bridge returns null, the next call asks
-            // again.
+            // The user is fetched from the bridge and cached until the next sign-in or sign-out
+            // reply. If the bridge returns null, the next call asks again.
             if (_elveliaUser == null)
             {
                 _elveliaUser = _nativeBridge.GetCurrentUser();

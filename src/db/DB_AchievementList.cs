@@ -53,7 +53,7 @@ namespace db {
             }
             // Decode only appends, so reading into a list that already holds items keeps the old
             // ones.
-            items.Capacity = (int)length;
+            items.Capacity = items.Count + (int)length;
 
             // If any item fails, decoding stops and the items read so far stay in the list.
             for (int i = 0; i < (int)length; ++i) {

@@ -52,7 +52,7 @@ namespace db {
                 return false;
             }
             // Items are appended, and a failed item stops the loop with the earlier items kept.
-            items.Capacity = (int)length;
+            items.Capacity = items.Count + (int)length;
 
             for (int i = 0; i < (int)length; ++i) {
                 DB_ClientSettings item = new DB_ClientSettings();

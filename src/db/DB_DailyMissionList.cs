@@ -52,7 +52,7 @@ namespace db {
                 return false;
             }
             // Items are appended to what the list already holds, so decode into a fresh list.
-            items.Capacity = (int)length;
+            items.Capacity = items.Count + (int)length;
 
             for (int i = 0; i < (int)length; ++i) {
                 DB_DailyMission item = new DB_DailyMission();

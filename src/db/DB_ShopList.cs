@@ -53,7 +53,7 @@ namespace db {
             }
             // Items are appended to what the list already holds, and a failure keeps the items
             // read so far.
-            items.Capacity = (int)length;
+            items.Capacity = items.Count + (int)length;
 
             for (int i = 0; i < (int)length; ++i) {
                 DB_Shop item = new DB_Shop();

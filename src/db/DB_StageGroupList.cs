@@ -44,13 +44,12 @@ public class DB_StageGroupList : IDatabase
 	}
 	
 	/// <summary>
-	/// Expects an empty list: groups are appended, and Capacity cannot be set below the current
-	/// Count.
+	/// Groups are appended to the list, which may already hold some.
 	/// </summary>
 	public bool Decode(BinaryDecoder decoder)
 	{
 		{ ushort count = new ushort(); if (false == BinaryCodec.Decode(decoder, out count)) return false;
-			items.Capacity = (int)count;
+			items.Capacity = items.Count + (int)count;
 			for (int i = 0; i < count; ++i)
 			{
 				DB_StageGroup item = new DB_StageGroup();

@@ -44,13 +44,12 @@ public class DB_UITextList : IDatabase
 	}
 	
 	/// <summary>
-	/// Expects an empty list: texts are appended, and Capacity cannot be set below the current
-	/// Count.
+	/// Texts are appended to the list, which may already hold some.
 	/// </summary>
 	public bool Decode(BinaryDecoder decoder)
 	{
 		{ ushort count = new ushort(); if (false == BinaryCodec.Decode(decoder, out count)) return false;
-			general.Capacity = (int)count;
+			general.Capacity = general.Count + (int)count;
 			for (int i = 0; i < count; ++i)
 			{
 				DB_UIText item = new DB_UIText();

@@ -327,8 +327,8 @@ namespace epoch
 					isValue = false;
 					break;
 				default:
-					// either key or value
-					if(! isValue) 
+					// either key or value: a token before a colon is a key, any other a value
+					if(! isValue && jsonString.TrimStart().StartsWith(":")) 
 					{
 						key = token;
 					} 
@@ -354,11 +354,10 @@ namespace epoch
 				// added for each quote would be doubled too.
 				string value = keyvaluepair.Value.Replace("\\", @"\\");
 				value = value.Replace("\"", "\\\"");
-				// Line breaks are dropped, not escaped, so "a\"b" plus a newline is written as
-				// "a\"b". Keys go out unescaped.
-				value = value.Replace("\n", "");
-				value = value.Replace("\r", "");
-				entries[index++] = "\"" + keyvaluepair.Key + "\":" + "\"" + value + "\"";
+				// Line breaks and tabs are escaped, and keys are escaped as values are.
+				value = value.Replace("\n", "\\n");
+				value = value.Replace("\r", "\\r").Replace("\t", "\\t");
+				entries[index++] = "\"" + keyvaluepair.Key.Replace("\\", @"\\").Replace("\"", "\\\"") + "\":" + "\"" + value + "\"";
 			}
 			
 			return "{" + string.Join(",", entries) + "}";

@@ -110,9 +110,7 @@ namespace MellaNix.Native {
 			}
 			ELVELIAUser user = new ELVELIAUser (new JSONObject (res));
 
-			// Logout replies go to the sign-in event, not onSignOutDelegate, so subscribers
-			// receive them as a sign-in.
-			onSignInDelegate (user); // forward to client
+			onSignOutDelegate (user); // forward to client
 		}
 
 		/// <summary>
