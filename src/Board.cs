@@ -322,7 +322,7 @@ public class Board : MonoBehaviour
         // The dragged block is drawn UPTilePosition above the finger so the finger does not hide
         // it.
         transformClickTile.position = Camera.main.ScreenToWorldPoint(vecPosition) + 
-            transform.localToWorldMatrix.MultiplyPoint3x4(new Vector3(0.0f, TableSettings.Get.UPTilePosition));
+            transform.localToWorldMatrix.MultiplyVector(new Vector3(0.0f, TableSettings.Get.UPTilePosition));
 
         // While dragging, only the drop shadow preview is updated; the cells are not filled.
         CheckTileContainer(false);
@@ -629,9 +629,8 @@ public class Board : MonoBehaviour
         float iContainerDistance = Mathf.Sqrt(iTileDistanceX * iTileDistanceX + iTileDistanceY * iTileDistanceY);
 
         Vector3 vecContainerSize = new Vector3(36.0f, 36.0f, 0.0f);
-        // MultiplyPoint3x4 adds the board's translation as well as its scale, so the threshold
-        // depends on where the board is placed.
-        vecContainerSize = transform.localToWorldMatrix.MultiplyPoint3x4(vecContainerSize);
+        // A size, not a point: only the board's scale applies, not where it is placed.
+        vecContainerSize = transform.localToWorldMatrix.MultiplyVector(vecContainerSize);
 
         float iContainerLength = Mathf.Sqrt(vecContainerSize.x * vecContainerSize.x + vecContainerSize.y * vecContainerSize.y);
 

@@ -45,8 +45,8 @@ public class ParticleManager
     {
         GameObject objTile = null;
         // A cached instance is reparented and replayed instead of loaded again, so each name is
-        // instantiated at most once.
-        if (particleList.ContainsKey(strTileName))
+        // instantiated once while its instance lives.
+        if (particleList.ContainsKey(strTileName) && particleList[strTileName] != null)
         {
             objTile = particleList[strTileName];
             activeParticleList.Add(objTile);
@@ -63,7 +63,7 @@ public class ParticleManager
             objTile.name = strTileName;
             activeParticleList.Add(objTile);
             SetParticleSystem(objTile);
-            particleList.Add(strTileName, objTile);
+            particleList[strTileName] = objTile;   // replaces an instance destroyed with its scene
         }
     }
 
@@ -81,11 +81,10 @@ public class ParticleManager
 
     public void Hide()
     {
-        // Hidden particles stay in the active list, so a later Show of the same name adds a
-        // duplicate entry.
         for (int i = 0; i < activeParticleList.Count; i++)
         {
             activeParticleList[i].transform.parent = particleStorage.transform;
         }
+        activeParticleList.Clear();
     }
 }

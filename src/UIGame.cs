@@ -161,9 +161,10 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
     private void SetStateHintButton()
     {
         // Starter stages that ClearStageFirst reports true for get a free hint. In that case the
-        // label shows FREE, and the button's enabled state is left as it was.
+        // label shows FREE, and the button is enabled whatever the hint count.
         if (stageInfo.groupType == GroupType.Stage_Group_11 && GameManager.Get.ClearStageFirst(stageInfo.groupType.ToString(), stageInfo.number)) {
             label_Position_Hint.text = TableText.Get.GetUIText("FREE");
+            button_Position_Hint.isEnabled = true;
         } else {
             label_Position_Hint.text = GameManager.Get.playerInfo.hint_Count.ToString();
             // With no hints left, the button is disabled.
@@ -792,7 +793,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
             Utility.SetVisible(label_ADS, true);
             // Remaining time is shown as minutes:seconds without zero padding. For example, 4
             // minutes 5 seconds shows as "4:5".
-            label_ADS.text = string.Format("{0}:{1}", gapTime.Minutes, gapTime.Seconds);
+            label_ADS.text = string.Format("{0}:{1:00}", (int)gapTime.TotalMinutes, gapTime.Seconds);
         }
     }
 

@@ -72,13 +72,8 @@ public class UIGetItemPopup : UIPopup
     }
     protected override void OnBack()
     {
-        base.OnBack();
-        // Back on a stage reward still goes on to the result screen, matching the close button.
-        if (uiGetItemType == UIGetItemType.Reward)
-        {
-            ParticleManager.Get.Show("particle_clear");
-            UIPopupManager.Get.Show("UI_Result", StageInfo.groupType, StageInfo.groupIndex);
-        }
+        // Back does what the close button does, for every reward type.
+        ClickClose();
     }
     /// <summary>
     /// Closes first, then hands control to the next screen for the reward type; the hint count

@@ -12,8 +12,8 @@ public class UIPopupManager
     private UIPopupRoot uiPopupRoot;
     private List<UIPopup> activeModalUIPopupStack = new List<UIPopup>();
     /// <summary>
-    /// The cache is static, so it outlives the manager instance; DestroyPopup leaves its entry
-    /// behind, and Unity's null check on a destroyed object then makes GetUIPopupAsset return null.
+    /// The cache is static, so it outlives the manager instance; DestroyPopup removes its entry, so
+    /// the next show loads the prefab again.
     /// </summary>
     private static Dictionary<string, UIPopup> uiPopupAssetList = new Dictionary<string, UIPopup>();
 
@@ -102,6 +102,7 @@ public class UIPopupManager
         if (popup == null)
         {
             Debug.LogError("NO POPUP COMPONENT!");
+            return null;
         }
 
         // Naming the instance after its key is what lets Close find the popup again through
@@ -121,6 +122,7 @@ public class UIPopupManager
 
         // The popup goes on the stack even when no root is registered, but it is only shown once a
         // UIPopupRoot exists.
+        activeModalUIPopupStack.Remove(uiPopup);   // shown again: it moves to the top, once
         activeModalUIPopupStack.Add(uiPopup);
         if (this.uiPopupRoot != null)
         {
@@ -138,6 +140,7 @@ public class UIPopupManager
             return;
         }
 
+        activeModalUIPopupStack.Remove(uiPopup);   // shown again: it moves to the top, once
         activeModalUIPopupStack.Add(uiPopup);
         if (this.uiPopupRoot != null)
         {
@@ -185,6 +188,7 @@ public class UIPopupManager
                 if (uiPopup.Value.name.Equals(uiPopupName))
                 {
                     Object.Destroy(uiPopup.Value.gameObject);
+                    uiPopupAssetList.Remove(uiPopup.Key);
                     break;
                 }
             }

@@ -255,7 +255,7 @@ public class UISelectStage : UIPopup, IEventListener
 			buttonADS.isEnabled = false;
 			Utility.SetVisible(labelADS, true);
 
-			labelADS.text = string.Format("{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+			labelADS.text = string.Format("{0}:{1:00}", (int)timeSpan.TotalMinutes, timeSpan.Seconds);
 		}
 	}
 

@@ -285,6 +285,8 @@ public class UITutorial : UIPopup, IEventListener
 		case GameEventType.SHOW_TUTORIAL_CLICK:
 			if (listTutorial[nowGuide].nextType == NextType.ObjectSelect) {
 				spriteClickHand.SetVisible (true);
+				StopCoroutine ("SetGuideObjectTime");
+				if (guidebuttonCopy != null) Destroy (guidebuttonCopy);   // the last blink's copy
 				StartCoroutine ("SetGuideObjectTime", listTutorial[nowGuide].highlightBtn2);
 			}
 			break;

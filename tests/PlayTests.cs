@@ -90,7 +90,7 @@ public class PlayTests
         string run = PlayerRun.Run(prefs, Lobby + "click SelectStage/GoogleBtn; wait 1; click Group_0; wait 2; click Element_1/Element_9; wait 3; show; wait 10; show; drag TILE_05 TileContainer_11; wait 1; show; "
             + "drag TILE_03 TileContainer_1; wait 1; drag TILE_05 TileContainer_6; wait 1; show; click UndoBtn; wait 1; show; click ResetBtn; wait 1; show; "
             + "click Position_Hint_Btn; wait 1; show; back; wait 1; show; click Button_RIGHT; wait 1; show; " + Solve("Starter_10") + "wait 3; show; "
-            + "click Button_Retry; wait 3; click BackBtn; wait 1; click Button_LEFT; wait 3; show; quit");
+            + "click Button_Retry; wait 3; click BackBtn; wait 1; click Button_LEFT; wait 3; show; click Group_0; wait 2; click SelectStage/PlayBtn; wait 3; show; quit");
         string Tray(int n) => string.Concat(new[] { "TILE_03", "TILE_05" }.Select(b => PlayerRun.Shown(run, n).Contains(b + "/Tiles/Tile_0/Shadow sprite tile_shadow_02") ? "T" : "B"));
         Has(PlayerRun.Shown(run, 0), "Position_Hint_Btn button on sprite \n  Position_Hint_Btn/Label label \"1\"\n");
         Assert.DoesNotContain("Picking", PlayerRun.Shown(run, 0));
@@ -102,6 +102,7 @@ public class PlayTests
         Has(PlayerRun.Shown(run, 9), "UI_Result\n");   // cleared before: no reward popup
         Assert.DoesNotContain("UI_GetItem", PlayerRun.Shown(run, 9));
         Assert.StartsWith("UI_SelectGroup\n", PlayerRun.Shown(run, 10));
+        Has(PlayerRun.Shown(run, 11), "stageNumber label \"11\"", "Position_Hint_Btn button on sprite \n  Position_Hint_Btn/Label label \"FREE\"\n");   // no hints, yet free here
         Has(run, "achievement_first_undo", "achievement_first_reset", "achievement_first_hint", "achievement_first_clear",
             "[Firebase] LogEvent UseItem UserID=guest-1 StageGroupName=Stage_Group_11 StageGroupNumber=10 ItemCount=1",
             "[Firebase] LogEvent StageClear UserID=guest-1 StageGroupName=Stage_Group_11 StageGroupNumber=10");
@@ -167,6 +168,15 @@ public class PlayTests
         shown.Add(cell.GetImageName());
         Assert.Equal(new[] { "Tile_01", "Tile_00", "Tile_03", "Tile_00", "Tile_02" }, shown);
         Assert.True(tiles[1].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BoardSnapsWithinACellWhereverItIsPlaced()
+    {
+        PlayerRun.Fresh(null);
+        Board board = new GameObject("Board").AddComponent<Board>();
+        board.transform.position = new Vector3(500, 0);
+        Assert.Equal((true, false), (board.GetTileContainer(new Vector3(530, 0), new Vector3(500, 0)), board.GetTileContainer(new Vector3(600, 0), new Vector3(500, 0))));
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class ShopTests
     [Fact]
     public void RewardedVideoFromLobbyGrantsHintsAndStartsCountdown()
     {
-        string output = Play(Lobby + "click SelectStage/Ads; wait 1; show; click Container/Button; wait 1; show; quit");
+        string output = Play(Lobby + "click SelectStage/Ads; wait 1; show; back; wait 1; show; quit");   // Back closes it as Close does
         Assert.Matches("SelectStage/Ads button off\n  SelectStage/Ads/Label label \"9:5\\d\"(.|\n)*UI_GetItem\n.*\n  Container/item/BtnLabel label \"\\+1\"", PlayerRun.Shown(output));
         Assert.Contains("SelectStage/Position_Hint/Label label \"1\"", PlayerRun.Shown(output, 1));
     }
