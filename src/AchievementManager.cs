@@ -37,22 +37,22 @@ public class AchievementManager
         achievementInfo.UnlockAchievementList.Clear();
     }
 
-    public void Initailize()
+    public void Initialize()
     {
         LoadAchievementInfo();
     }
 
     void LoadAchievementInfo()
     {
-        System.String Achievementstring = PlayerPrefs.GetString("AchievementInfo");
-        if (string.IsNullOrEmpty(Achievementstring))
+        System.String achievementString = PlayerPrefs.GetString("AchievementInfo");
+        if (string.IsNullOrEmpty(achievementString))
         {
             achievementInfo = new AchievementInfo();
         }
         else
         {
             BinaryFormatter bf = new BinaryFormatter();
-            byte[] bytes = Convert.FromBase64String(Achievementstring);
+            byte[] bytes = Convert.FromBase64String(achievementString);
             MemoryStream memory_stream = new MemoryStream(bytes);
             achievementInfo = (AchievementInfo)bf.Deserialize(memory_stream);
         }

@@ -40,7 +40,7 @@ public class BlockInfo : MonoBehaviour
         this.tileInfo = tileInfo;
         // Position and scale come from the tile data, with no offset on first setup.
         InitTransformPosition(Vector3.zero);
-        InitTransforScale();
+        InitTransformScale();
         this.transform.name = tileInfo.strTileName;
         SetUISprite();
         TileShadow(TileState.Put);
@@ -76,7 +76,7 @@ public class BlockInfo : MonoBehaviour
         transform.localPosition = new Vector3(tileInfo.fTilePostionX + vecTemp.x, tileInfo.fTilePostionY + vecTemp.y);
     }
 
-    public void InitTransforScale()
+    public void InitTransformScale()
     {
         Vector3 vecScale = new Vector3(tileInfo.fTileScaleX,
             tileInfo.fTileScaleY);
@@ -91,7 +91,7 @@ public class BlockInfo : MonoBehaviour
     public void TileReset(int nDepth, TileState tileState)
     {
         InitTransformPosition(Vector3.zero);
-        InitTransforScale();
+        InitTransformScale();
         TileDepthChange(nDepth);
         TileShadow(tileState);
     }

@@ -21,7 +21,7 @@ public class Board : MonoBehaviour
     /// Indexed like boardInfo.listTileInfo; a true entry marks a tile whose hint was shown by the
     /// item or the tutorial.
     /// </summary>
-    private bool[] hintTitleNumber;                         //힌트 아이템사용 타일번호들
+    private bool[] hintTileNumber;                         //힌트 아이템사용 타일번호들
     /// <summary>
     /// Also indexed like listTileInfo; set when a dropped block matches answer hint i and cleared
     /// again by TileContainerOut.
@@ -55,7 +55,7 @@ public class Board : MonoBehaviour
         // Both flag arrays are sized from listTileInfo but are also indexed by listAnswerHint
         // positions, so the two lists must be the same length.
         orderTileNumber = new bool[this.boardInfo.listTileInfo.Count];
-        hintTitleNumber = new bool[this.boardInfo.listTileInfo.Count];
+        hintTileNumber = new bool[this.boardInfo.listTileInfo.Count];
 
         isStart = true;
         isHintTime = true;
@@ -145,23 +145,23 @@ public class Board : MonoBehaviour
         int i = SetHint();
         if (i == orderTileNumber.Length)
             return;
-        hintTitleNumber[i] = true;
+        hintTileNumber[i] = true;
         StartCoroutine("SetGuideObjectTime", i);
     }
 
     public void ShowTutorialHint()
     {
         int i = SetHint();
-        hintTitleNumber[i] = true;
+        hintTileNumber[i] = true;
         StartCoroutine("SetGuideObjectTime", i);
     }
 
     //움직이는 타일
     IEnumerator SetGuideObjectTime(int hint)
     {
-        // Each blink lasts 0.8 s (0.7 s shown, 0.1 s hidden), so with a HintAlramCount of 3 the
+        // Each blink lasts 0.8 s (0.7 s shown, 0.1 s hidden), so with a HintAlarmCount of 3 the
         // guide blinks for 2.4 s.
-        for (int i = 0; i < TableSettings.Get.HintAlramCount; ++i)
+        for (int i = 0; i < TableSettings.Get.HintAlarmCount; ++i)
         {
             Utility.SetVisible(boardInfo.listAnswerHint[hint].transformTile, true);
             yield return new WaitForSeconds(0.7f);
@@ -279,7 +279,7 @@ public class Board : MonoBehaviour
         {
             // When a hinted block is picked up and its guide is not showing, the guide blinks
             // again.
-            if (boardInfo.listTileInfo[i].transformTile == transformHitParent && hintTitleNumber[i]
+            if (boardInfo.listTileInfo[i].transformTile == transformHitParent && hintTileNumber[i]
                 && !boardInfo.listAnswerHint[i].transformTile.gameObject.activeSelf)
             {
                 StartCoroutine("SetGuideObjectTime", i);
@@ -299,7 +299,7 @@ public class Board : MonoBehaviour
         // placed again.
         if (listTile.Contains(tileInfo))
         {
-            blockInfo.InitTransforScale();
+            blockInfo.InitTransformScale();
             TileContainerOut(transformClickTile);
             listTile.Remove(tileInfo);
         }
@@ -375,7 +375,7 @@ public class Board : MonoBehaviour
                         iTileContainerIn = true;
 
                         //힌트 아이템 효과식이 있을시에는 바로 완료
-                        if (hintTitleNumber[i]) {
+                        if (hintTileNumber[i]) {
                             // A correct drop of a hinted tile flashes that answer straight away.
                             StartCoroutine("EffectBoard", i);
                         }
@@ -435,8 +435,8 @@ public class Board : MonoBehaviour
             Utility.SetVisible(boardInfo.listAnswerHint[i].transformTile, true);
         }
 
-        Utility.UITweenAlhpa(outlineEffect[0].transform);
-        Utility.UITweenAlhpa(outlineEffect[1].transform);
+        Utility.UITweenAlpha(outlineEffect[0].transform);
+        Utility.UITweenAlpha(outlineEffect[1].transform);
 
         yield return new WaitForSeconds(0.7f);
 
@@ -467,7 +467,7 @@ public class Board : MonoBehaviour
         {
             blockInfo.InitTransformPosition(Vector3.zero);
         }
-        blockInfo.InitTransforScale();
+        blockInfo.InitTransformScale();
 
         TileContainerOut(transformClickTile);
         listTile.Remove(tileInfo);
@@ -494,7 +494,7 @@ public class Board : MonoBehaviour
 		for (int i = 0; i < boardInfo.listTileInfo.Count; ++i) {
 			// If the block that finished the puzzle was hinted, the reward path with the extra 1 s
 			// delay is used so the hint flash can play first.
-			if (boardInfo.listTileInfo [i].transformTile == transformClickTile && hintTitleNumber [i]) {
+			if (boardInfo.listTileInfo [i].transformTile == transformClickTile && hintTileNumber [i]) {
 				StartCoroutine ("UseItemReward");
 				return;
 			}

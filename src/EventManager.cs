@@ -83,9 +83,9 @@ public class EventManager
             }
         }
 
-        GameEventType eveventType = GameEventType.None;
-        if (_dicOfEventType.TryGetValue(text, out eveventType))
-            return eveventType;
+        GameEventType eventType = GameEventType.None;
+        if (_dicOfEventType.TryGetValue(text, out eventType))
+            return eventType;
 
         return GameEventType.None;
     }

@@ -106,7 +106,7 @@ public class FadeController : MonoBehaviour
         {
             Transform transformEffect = transformFadeLogo.GetChild(i);
 
-            Utility.UITweenAlhpa(transformEffect);
+            Utility.UITweenAlpha(transformEffect);
             Utility.UITweenScale(transformEffect);
         }
     }

@@ -31,23 +31,23 @@ public struct FixedPoint
 		this.RawValue = value.RawValue;
 	}
 
-    public FixedPoint(int intgerPart)
+    public FixedPoint(int integerPart)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
     }
 
-    public FixedPoint(int intgerPart, int tenths)
+    public FixedPoint(int integerPart, int tenths)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
         if (tenths != 0)
         {
             this.RawValue += PointOne.RawValue * tenths;
         }
     }
 
-    public FixedPoint(int intgerPart, int tenths, int hundredths)
+    public FixedPoint(int integerPart, int tenths, int hundredths)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
         if (tenths != 0)
         {
             this.RawValue += PointOne.RawValue * tenths;
@@ -78,29 +78,29 @@ public struct FixedPoint
         return new FixedPoint(value);
     }
 
-    public static FixedPoint From(int intgerPart)
+    public static FixedPoint From(int integerPart)
     {
-        return new FixedPoint(intgerPart);
+        return new FixedPoint(integerPart);
     }
 
-    public static FixedPoint From(int intgerPart, int tenths)
+    public static FixedPoint From(int integerPart, int tenths)
     {
-        return new FixedPoint(intgerPart, tenths);
+        return new FixedPoint(integerPart, tenths);
     }
 
-    public static FixedPoint From(int intgerPart, int tenths, int hundredths)
+    public static FixedPoint From(int integerPart, int tenths, int hundredths)
     {
-        return new FixedPoint(intgerPart, tenths, hundredths);
+        return new FixedPoint(integerPart, tenths, hundredths);
     }
 
-    public void Set(int intgerPart)
+    public void Set(int integerPart)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
     }
 
-    public void Set(int intgerPart, int tenths)
+    public void Set(int integerPart, int tenths)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
         if (tenths != 0)
         {
             this.RawValue += PointOne.RawValue * tenths;
@@ -108,9 +108,9 @@ public struct FixedPoint
     }
 
 
-    public void Set(int intgerPart, int tenths, int hundredths)
+    public void Set(int integerPart, int tenths, int hundredths)
     {
-        this.RawValue = Mathi.IntToBigInt(intgerPart);
+        this.RawValue = Mathi.IntToBigInt(integerPart);
         if (tenths != 0)
         {
             this.RawValue += PointOne.RawValue * tenths;
@@ -136,13 +136,13 @@ public struct FixedPoint
         return new FixedPoint { RawValue = value };
     }
 
-    public FixedPoint MultipleByInt(int value)
+    public FixedPoint MultiplyByInt(int value)
     {
         this.RawValue *= value;
         return this;
     }
 
-    public FixedPoint DivedeByInt(int value)
+    public FixedPoint DivideByInt(int value)
     {
         this.RawValue /= value;
         return this;

@@ -75,7 +75,7 @@ public class GameManager : MonoBehaviour
 
         LoadPlayerInfo();
 
-        AchievementManager.Get.Initailize();
+        AchievementManager.Get.Initialize();
     }
 
     void LoadPlayerInfo()

@@ -56,8 +56,8 @@ public class GroupElement : MonoBehaviour
                 break;
             case db.UnlockType.Stage_Star:
                 // A Stage_Star group opens when the player's total stars are at least
-                // unlockConditon.
-                if(GameManager.Get.playerInfo.getStarCount >= dbStageGroup.unlockConditon)
+                // unlockCondition.
+                if(GameManager.Get.playerInfo.getStarCount >= dbStageGroup.unlockCondition)
                 {
                     StageGroupOpen(nCount, nTotal);
                 }
@@ -65,13 +65,13 @@ public class GroupElement : MonoBehaviour
                 {
                     StageGroupLock();
                     Utility.SetVisible(transformLockStar, true);
-					labelLockStarTotal.text = TableText.Get.GetUIText ("dailyOpen_Star", "{Number}", dbStageGroup.unlockConditon.ToString());
+					labelLockStarTotal.text = TableText.Get.GetUIText ("dailyOpen_Star", "{Number}", dbStageGroup.unlockCondition.ToString());
                 }
                 break;
             case db.UnlockType.Stage_Group:
-                // For Stage_Group, unlockConditon is cast to the group that must be fully cleared
+                // For Stage_Group, unlockCondition is cast to the group that must be fully cleared
                 // before this one opens.
-                db.DB_StageGroup dbChecking =  TableStage.Get.GetGroup((db.GroupType)dbStageGroup.unlockConditon);
+                db.DB_StageGroup dbChecking =  TableStage.Get.GetGroup((db.GroupType)dbStageGroup.unlockCondition);
 
                 int nCheckingCount = GameManager.Get.GroupCount(dbChecking.groupType.ToString());
                 int nCheckingTotal = TableStage.Get.GetStageSize(dbChecking.groupType);

@@ -50,7 +50,7 @@ public class InitalizeManager : MonoBehaviour
     public string MainMessage { get; set; }
     public bool IsSuccessed { get { return (Progress == PatchStep.Success); } }
 
-    private Dictionary<E_PatchType, IInitializeProcess> m_dicInitailzeProcesses = new Dictionary<E_PatchType, IInitializeProcess>();
+    private Dictionary<E_PatchType, IInitializeProcess> m_dicInitializeProcesses = new Dictionary<E_PatchType, IInitializeProcess>();
     static InitalizeManager initializeSettingManager;
     private IInitializeProcess m_currentInitProcess;
 
@@ -94,7 +94,7 @@ public class InitalizeManager : MonoBehaviour
     // Add Patch Process
     private void AddPatchProcess(IInitializeProcess initializeProcess)
     {
-        m_dicInitailzeProcesses.Add(initializeProcess.PatchType, initializeProcess);
+        m_dicInitializeProcesses.Add(initializeProcess.PatchType, initializeProcess);
     }
 
     public void StartPatch()
@@ -169,7 +169,7 @@ public class InitalizeManager : MonoBehaviour
     /// <returns>Patch Process.</returns>
     public IInitializeProcess GetPatchProcess(E_PatchType patchType)
     {
-        IInitializeProcess process = m_dicInitailzeProcesses[patchType];
+        IInitializeProcess process = m_dicInitializeProcesses[patchType];
         return process;
     }
 }
@@ -238,7 +238,7 @@ public abstract class IInitializeProcess
         }
     }
 
-    public abstract void EndProcess(string reslutText);
+    public abstract void EndProcess(string resultText);
 
     public virtual void FailProcess()
     {

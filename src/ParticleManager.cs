@@ -41,41 +41,41 @@ public class ParticleManager
         activeParticleList.Clear();
     }
 
-    public void Show(string strTileName)
+    public void Show(string strParticleName)
     {
-        GameObject objTile = null;
+        GameObject objParticle = null;
         // A cached instance is reparented and replayed instead of loaded again, so each name is
         // instantiated once while its instance lives.
-        if (particleList.ContainsKey(strTileName) && particleList[strTileName] != null)
+        if (particleList.ContainsKey(strParticleName) && particleList[strParticleName] != null)
         {
-            objTile = particleList[strTileName];
-            activeParticleList.Add(objTile);
+            objParticle = particleList[strParticleName];
+            activeParticleList.Add(objParticle);
             // Requires ParticleRoot to be set, which Particle_Center does in Awake.
-            objTile.transform.parent = particleRoot.GetParticleRoot();
-            SetParticleSystem(objTile);
+            objParticle.transform.parent = particleRoot.GetParticleRoot();
+            SetParticleSystem(objParticle);
             return;
         }
-        GameObject obj = Resources.Load<GameObject>("Particle/" + strTileName);
+        GameObject obj = Resources.Load<GameObject>("Particle/" + strParticleName);
         // An unknown name does nothing and is not cached, so it is looked up again on every call.
         if (null != obj)
         {
-            objTile = GameObject.Instantiate(obj, particleRoot.GetParticleRoot());
-            objTile.name = strTileName;
-            activeParticleList.Add(objTile);
-            SetParticleSystem(objTile);
-            particleList[strTileName] = objTile;   // replaces an instance destroyed with its scene
+            objParticle = GameObject.Instantiate(obj, particleRoot.GetParticleRoot());
+            objParticle.name = strParticleName;
+            activeParticleList.Add(objParticle);
+            SetParticleSystem(objParticle);
+            particleList[strParticleName] = objParticle;   // replaces an instance destroyed with its scene
         }
     }
 
-    void SetParticleSystem(GameObject objTile)
+    void SetParticleSystem(GameObject objParticle)
     {
-        ParticleSystem objTileParticle = null;
+        ParticleSystem particleSystem = null;
         // Every direct child is expected to carry a ParticleSystem; deeper descendants are not
         // played.
-        for (int i = 0; i < objTile.transform.childCount; i++)
+        for (int i = 0; i < objParticle.transform.childCount; i++)
         {
-            objTileParticle = objTile.transform.GetChild(i).GetComponent<ParticleSystem>();
-            objTileParticle.Play();
+            particleSystem = objParticle.transform.GetChild(i).GetComponent<ParticleSystem>();
+            particleSystem.Play();
         }
     }
 

@@ -188,10 +188,10 @@ public class Sample :
 		}
 	}
 
-	void OnGetListOwnProductsDelegate(JSONObject JsonObject) {
+	void OnGetListOwnProductsDelegate(JSONObject jsonObject) {
 		// GetField returns a JSON node, and its list stays null when "purchase_list" is not an
 		// array, which the else branch logs.
-		ArrayList list = JsonObject.GetField("purchase_list").list;
+		ArrayList list = jsonObject.GetField("purchase_list").list;
 		
 		if(list != null) {
 			string sku = string.Empty;
@@ -283,6 +283,6 @@ public class Sample :
         }
     }
 
-    private void OnRewardAdsCallback(JSONObject jsonObjext) {
+    private void OnRewardAdsCallback(JSONObject jsonObject) {
     }
 }

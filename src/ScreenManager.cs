@@ -12,7 +12,7 @@ public class ScreenManager
 {
     static ScreenManager _instance = null;
     ScreenElement m_eScreenElement = ScreenElement.ScreenNone;
-    IScreenElement m_cCurrrntScreenElement = null;
+    IScreenElement m_cCurrentScreenElement = null;
     Stack<IScreenElement> m_stackScreen = new Stack<IScreenElement>();
 
     public static ScreenManager Get()
@@ -32,8 +32,8 @@ public class ScreenManager
         m_eScreenElement = eScreenElement;
 
         // The old screen closes before the new one is created, so its popup is gone first.
-        if (m_cCurrrntScreenElement != null)
-            m_cCurrrntScreenElement.Close();
+        if (m_cCurrentScreenElement != null)
+            m_cCurrentScreenElement.Close();
 
         IScreenElement newElement = null;
         switch (eScreenElement)
@@ -54,7 +54,7 @@ public class ScreenManager
             default:
                 break;
         }
-        m_cCurrrntScreenElement = newElement;
+        m_cCurrentScreenElement = newElement;
         newElement.Enter(args);
         // Screens are pushed but never popped, so the stack only grows.
         m_stackScreen.Push(newElement);
@@ -62,10 +62,10 @@ public class ScreenManager
 
     public void ScreenBack()
     {
-        if (null == m_cCurrrntScreenElement)
+        if (null == m_cCurrentScreenElement)
             return;
         // A true result means the screen did not consume back, which asks to exit the app.
-        if (m_cCurrrntScreenElement.Back())
+        if (m_cCurrentScreenElement.Back())
         {           
             ELVELIAManager.GetInstance().ShowExitDialog(OnExitCallback);
         }
@@ -75,11 +75,11 @@ public class ScreenManager
     {
         // Resetting to None lets the next ScreenEnter rebuild even the same screen.
         m_eScreenElement = ScreenElement.ScreenNone;
-        if (null != m_cCurrrntScreenElement)
+        if (null != m_cCurrentScreenElement)
         {
-            m_cCurrrntScreenElement.Close();
+            m_cCurrentScreenElement.Close();
         }
-        m_cCurrrntScreenElement = null;
+        m_cCurrentScreenElement = null;
     }
     #endregion
 

@@ -4,7 +4,7 @@ public class ShopElement : MonoBehaviour
 {
     private UILabel item_Context_Label;
     private UILabel item_Price_Label;
-    private UILabel item_Bouns_Label;
+    private UILabel item_Bonus_Label;
 
     private db.DB_Shop dbShopElement;
 
@@ -14,7 +14,7 @@ public class ShopElement : MonoBehaviour
     {
         item_Context_Label = Utility.GetComponent<UILabel>(transform, "Title");
         item_Price_Label = Utility.GetComponent<UILabel>(transform, "button/BtnLabel");
-        item_Bouns_Label = Utility.GetComponent<UILabel>(transform, "Bouns");
+        item_Bonus_Label = Utility.GetComponent<UILabel>(transform, "Bouns");
 
         buy_Button = Utility.GetComponent<UIButton>(transform, "button");
         UIEventDelegateUtils.SetOnClick(buy_Button, Shop_Item);
@@ -25,8 +25,8 @@ public class ShopElement : MonoBehaviour
         this.dbShopElement = dbShopElement;
 
 		// The title shows the base hint count plus the bonus count.
-		item_Context_Label.text = TableText.Get.GetUIText (dbShopElement.textid, "{Number}", (dbShopElement.hint + dbShopElement.bouns).ToString());
-		item_Bouns_Label.text = TableText.Get.GetUIText ("ShopBouns", "{Number}" ,dbShopElement.bouns.ToString());
+		item_Context_Label.text = TableText.Get.GetUIText (dbShopElement.textid, "{Number}", (dbShopElement.hint + dbShopElement.bonus).ToString());
+		item_Bonus_Label.text = TableText.Get.GetUIText ("ShopBouns", "{Number}" ,dbShopElement.bonus.ToString());
 
 		//광고제거
 		if (dbShopElement.textid.Equals("Shop_NoAD_Item") && GameManager.Get.playerInfo.adRemove) {

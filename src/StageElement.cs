@@ -6,7 +6,7 @@ public class StageElement : MonoBehaviour
 
     private UILabel stageNumberLabel;
     private UISprite stageStateSprite;
-    private UISprite HintSprite;
+    private UISprite hintSprite;
 
     private void Awake()
     {
@@ -14,7 +14,7 @@ public class StageElement : MonoBehaviour
         elementButton = GetComponent<UIButton>();
 
         stageNumberLabel = Utility.GetComponent<UILabel>(transform, "Label");
-        HintSprite = Utility.GetComponent<UISprite>(transform, "Position_Hint");
+        hintSprite = Utility.GetComponent<UISprite>(transform, "Position_Hint");
     }
 
     public void SetStageInfo(db.DB_Stage stageInfo)
@@ -32,7 +32,7 @@ public class StageElement : MonoBehaviour
 
 		stageNumberLabel.text = string.Format ("{0}", stageInfo.groupIndex);
 		// The hint marker shows only for stages with a hint count above zero.
-		Utility.SetVisible (HintSprite, stageInfo.hintCount > 0 ? true : false);
+		Utility.SetVisible (hintSprite, stageInfo.hintCount > 0 ? true : false);
 		
 		switch (GameManager.Get.StageClearState(stageInfo.groupType.ToString(), stageInfo.groupIndex))
         {

@@ -33,9 +33,9 @@ public class StoreManager
         }
     }
 
-    void OnGetListOwnProductsDelegate(JSONObject JsonObject)
+    void OnGetListOwnProductsDelegate(JSONObject jsonObject)
     {
-        ArrayList arrList = (ArrayList)JsonObject.GetField("purchase_list").list;
+        ArrayList arrList = (ArrayList)jsonObject.GetField("purchase_list").list;
         if (arrList != null)
         {
             string iapSKU = string.Empty;
@@ -83,7 +83,7 @@ public class StoreManager
             db.DB_Shop shopData = TableShop.Get.GetItem(iapsku);
             if (shopData != null)
             {
-                hint = shopData.hint + shopData.bouns;
+                hint = shopData.hint + shopData.bonus;
             }
             UIPopupManager.Get.Show("UI_GetItem", UIGetItemType.BuyShop, hint);
         }
@@ -110,9 +110,9 @@ public class StoreManager
         }
     }
 
-    private void OnProductListingDetailsDelegate(string datails)
+    private void OnProductListingDetailsDelegate(string details)
     {
-        UIPopupManager.Get.Show("UI_Shop", datails);
+        UIPopupManager.Get.Show("UI_Shop", details);
     }
 
     public void GetProductListingDetails(string[] skulist)

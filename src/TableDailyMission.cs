@@ -89,7 +89,7 @@ public class TableDailyMission : ITable
     /// Picks one matching mission at random. Random.Range's int upper bound is exclusive, so every
     /// match can be chosen. Needs at least one match: with none, index 0 of an empty list throws.
     /// </summary>
-    public db.DB_DailyMission GetDailyMissinon(db.DailyMissionType type)
+    public db.DB_DailyMission GetDailyMission(db.DailyMissionType type)
     {
 
         List<db.DB_DailyMission> mStore = new List<db.DB_DailyMission>();

@@ -48,12 +48,12 @@ public static class TableLoader {
 
         bool success = false;
 
-        string complatedPath = GetDataTablePath(path);
+        string completedPath = GetDataTablePath(path);
 
         byte[] data = null;
 
         // The path becomes "DataTable/" plus the name, e.g. "DataTable/Settings_Database".
-        TextAsset ta = Resources.Load(complatedPath, typeof(TextAsset)) as TextAsset;
+        TextAsset ta = Resources.Load(completedPath, typeof(TextAsset)) as TextAsset;
 
         if (null != ta && ta.bytes != null)
         {
@@ -71,7 +71,7 @@ public static class TableLoader {
         // Also reached when the asset is missing or has no bytes.
         if (success == false)
         {
-            Debug.LogError(string.Format("[DataTable] '{0}' Resource Failed to read", complatedPath));
+            Debug.LogError(string.Format("[DataTable] '{0}' Resource Failed to read", completedPath));
         }
 
         return success;

@@ -74,8 +74,8 @@ public class TableSettings : ITable
     int _InterstitialAD = 0;
     public int InterstitialAD { get { return _InterstitialAD; } }
 
-    int _HintAlramCount = 0;
-    public int HintAlramCount { get { return _HintAlramCount; } }
+    int _HintAlarmCount = 0;
+    public int HintAlarmCount { get { return _HintAlarmCount; } }
 
     public override void DataTableUnload()
     {
@@ -177,7 +177,7 @@ public class TableSettings : ITable
         }
         _RateHint = Setting("RateHint");
         _InterstitialAD = Setting("InterstitialAD");
-        _HintAlramCount = Setting("HintAlramCount");
+        _HintAlarmCount = Setting("HintAlramCount");
     }
 
     /// <summary>

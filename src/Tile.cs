@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Tile : MonoBehaviour
 {
-    Animator amimatorTile;
+    Animator animatorTile;
 	UI2DSprite ui2dSpriteTile;
 	UISprite spriteShadow;
 
@@ -14,10 +14,10 @@ public class Tile : MonoBehaviour
     {
 		this.strSpriteName = strSpriteName;
 
-        amimatorTile = GetComponent<Animator>();
+        animatorTile = GetComponent<Animator>();
         // Loads "Animator/<sprite>_Controll" from Resources; if that asset is missing, Instantiate
         // receives null.
-        amimatorTile.runtimeAnimatorController = (RuntimeAnimatorController)Instantiate(Resources.Load(
+        animatorTile.runtimeAnimatorController = (RuntimeAnimatorController)Instantiate(Resources.Load(
             string.Format("Animator/{0}_Controll", strSpriteName), typeof(RuntimeAnimatorController)));
 
 		//이미지 적용
@@ -61,7 +61,7 @@ public class Tile : MonoBehaviour
         PlayAni();
     }
 
-    public void SetWalkUP()
+    public void SetWakeUP()
     {
         // The state is always stored, but the trigger plays only when the tile was hidden.
         strAnimationState = "WakeUP";
@@ -75,7 +75,7 @@ public class Tile : MonoBehaviour
 
     private void PlayAni()
     {
-        amimatorTile.SetTrigger(strAnimationState);
+        animatorTile.SetTrigger(strAnimationState);
     }
 
     public void CheckOut(string AniName)
@@ -104,11 +104,11 @@ public class Tile : MonoBehaviour
         return strSpriteName;
     }
 
-    public void ShowOrHideShadow(TileState titleState)
+    public void ShowOrHideShadow(TileState tileState)
     {
         Utility.SetVisible(spriteShadow, true);
 
-        switch (titleState)
+        switch (tileState)
         {
             case TileState.Touch:
                 spriteShadow.spriteName = "tile_shadow";

@@ -71,7 +71,7 @@ public class TileContainer : MonoBehaviour {
 			listTile[listTile.Count - 1].SetPut();
 		}
 		else {
-			listTile[listTile.Count - 1].SetWalkUP();
+			listTile[listTile.Count - 1].SetWakeUP();
 		}
 	}
 

@@ -94,9 +94,7 @@ public class TileManager {
 				tileList[strText].Add(activeTileList[i]);
 			}
 			else {
-				List<GameObject> aa = new List<GameObject>() { { activeTileList[i] }, };
-
-				tileList.Add(strText, aa);
+				tileList.Add(strText, new List<GameObject>() { activeTileList[i] });
 			}
 		}
 

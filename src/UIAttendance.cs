@@ -25,7 +25,7 @@ public class UIAttendance : UIPopup, IEventListener {
 	/// </summary>
 	protected override void OnShow() {
 		SoundManager.Get.PlaySFX("Drop");
-		Utility.UITweenPostion(transformContainer);
+		Utility.UITweenPosition(transformContainer);
 		Utility.UITweenScale(transformContainer);
 
 		labelTitle.text = TableText.Get.GetUIText("TitleAttendance");

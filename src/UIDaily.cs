@@ -73,7 +73,7 @@ public class UIDaily : UIPopup {
 
 	protected override void OnShow() {
 		SoundManager.Get.PlaySFX("Drop");
-		Utility.UITweenPostion(transformContainer);
+		Utility.UITweenPosition(transformContainer);
 		Utility.UITweenScale(transformContainer);
 
 		labelTitle.text = TableText.Get.GetUIText("dailyMission");
@@ -112,7 +112,7 @@ public class UIDaily : UIPopup {
 	/// Shows the play button only when the level is unlocked and isEnabled is set; otherwise it
 	/// shows the lock and the unlock hint.
 	/// </summary>
-	void SetButton(db.DB_DailyMissionGroup dailyMissionGroup, UIButton button, UILabel Label, UISprite spriteLock, bool isEnabled) {
+	void SetButton(db.DB_DailyMissionGroup dailyMissionGroup, UIButton button, UILabel label, UISprite spriteLock, bool isEnabled) {
 		db.DB_StageGroup dailyMissionGroupUnlockChapter = null;
 
 		int iFinishCount = 0;
@@ -130,19 +130,19 @@ public class UIDaily : UIPopup {
 			case db.UnlockType.None:
 				Utility.SetVisible(button, isEnabled);
 				Utility.SetVisible(spriteLock.transform, false);
-				Label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
+				label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
 				break;
 			
 			case db.UnlockType.Stage_Star:
-				if (GameManager.Get.playerInfo.getStarCount >= dailyMissionGroup.unlockConditon) {
+				if (GameManager.Get.playerInfo.getStarCount >= dailyMissionGroup.unlockCondition) {
 					Utility.SetVisible(button, isEnabled);
 					Utility.SetVisible(spriteLock.transform, false);
-					Label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
+					label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
 				}
 				else {
 					Utility.SetVisible(button, false);
 					Utility.SetVisible(spriteLock.transform, true);
-					Label.text = TableText.Get.GetUIText("dailyOpen_Star", "{Number}", dailyMissionGroup.unlockConditon.ToString());
+					label.text = TableText.Get.GetUIText("dailyOpen_Star", "{Number}", dailyMissionGroup.unlockCondition.ToString());
 				}
 				break;
 			
@@ -152,12 +152,12 @@ public class UIDaily : UIPopup {
 				if (iFinishCount == iFinishMaxCount) {
 					Utility.SetVisible(button, isEnabled);
 					Utility.SetVisible(spriteLock.transform, false);
-					Label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
+					label.text = TableText.Get.GetUIText("Shop_Item", "{Number}", dailyMissionGroup.hint.ToString());
 				}
 				else {
 					Utility.SetVisible(button, false);
 					Utility.SetVisible(spriteLock.transform, true);
-					Label.text = TableText.Get.GetUIText("dailyOpen_Group", "{Name}", TableText.Get.GetUIText(dailyMissionGroupUnlockChapter.groupTitle));
+					label.text = TableText.Get.GetUIText("dailyOpen_Group", "{Name}", TableText.Get.GetUIText(dailyMissionGroupUnlockChapter.groupTitle));
 				}
 				break;
 
@@ -199,9 +199,9 @@ public class UIDaily : UIPopup {
 	/// Played today shows hours and minutes left until midnight, unpadded. For example, at 21:55
 	/// the gap is 2h05m, shown as "2:5".
 	/// </summary>
-	void SetTimer(DateTime DailyMissionDate, UILabel uiLabelBtn) {
-		if ((DateTime.Now.Date - DailyMissionDate.Date).Days == 0) {
-			System.DateTime tomorrow = DailyMissionDate.Date.AddDays(1);
+	void SetTimer(DateTime dailyMissionDate, UILabel uiLabelBtn) {
+		if ((DateTime.Now.Date - dailyMissionDate.Date).Days == 0) {
+			System.DateTime tomorrow = dailyMissionDate.Date.AddDays(1);
 			System.TimeSpan diff = tomorrow - DateTime.Now;
 
 			uiLabelBtn.text = string.Format("{0}:{1}", diff.Hours, diff.Minutes);

@@ -33,7 +33,7 @@ public class UIDailyResult : UIPopup {
 		SoundManager.Get.PlaySFX("Drop");
 		SoundManager.Get.PlaySFX("Game_over_2");
 		Utility.UITweenScale(transformContainer);
-		Utility.UITweenPostion(transformContainer);
+		Utility.UITweenPosition(transformContainer);
 
 		labelHome.text = TableText.Get.GetUIText("dailyClose");
 		labelMessage.text = TableText.Get.GetUIText("dailyResultMessage");

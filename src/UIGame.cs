@@ -82,7 +82,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         // group and index. Any other count keeps the previous stageInfo.
         switch (args.Length) {
             case 1:
-                DB_DailyMission dailyMission = TableDailyMission.Get.GetDailyMissinon((DailyMissionType)Convert.ToInt32(args[0]));
+                DB_DailyMission dailyMission = TableDailyMission.Get.GetDailyMission((DailyMissionType)Convert.ToInt32(args[0]));
                 stageInfo = new StageInfo();
                 stageInfo.number = (int)dailyMission.dailyGroupType;
                 stageInfo.prefabName = dailyMission.prefabName;
@@ -335,7 +335,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
     /// Regenerates the whole random answer until every tile stays visible somewhere in the final
     /// picture.
     /// </summary>
-    private void BeachTile()
+    private void ArrangeTile()
     {
         // The hints and every cell's stacked images are wiped before each attempt, so a failed
         // attempt leaves nothing behind.
@@ -345,7 +345,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                 boardInfo.listAnswerPosition[i].Init(string.Format("TileContainer_{0}", i));
             }
             SetExampleSprite();
-        } while (!BeachTileExampleOverlap(boardInfo.listTileInfo.Count));
+        } while (!ArrangeTileExampleOverlap(boardInfo.listTileInfo.Count));
     }
 
     /// <summary>
@@ -353,14 +353,14 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
     /// It returns true only if every tile still shows on at least one cell. nCount is the tile
     /// count: a cell that already holds that many images is skipped as full.
     /// </summary>
-    private bool BeachTileExampleOverlap(int nCount)
+    private bool ArrangeTileExampleOverlap(int nCount)
     {
         int nCorrectPosition = 0;
         Vector3 tilePosition;
         Vector3 tileLocalScale;
         bool isCorrect = true;
         bool[] correctValue;
-        int[] beachValue;
+        int[] arrangeValue;
         string imageName = string.Empty;
         Transform tileTransform;
         Transform answer = Utility.GetComponent<Transform>(this.transform, string.Format("{0}/Answer", stageInfo.prefabName));
@@ -375,7 +375,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                 tileTransform.position = Utility.GetComponent<Transform>(answer, boardInfo.listAnswerPosition[nCorrectPosition].strAnswerPostion).position;
                 tileTransform.localScale = Vector3.one;
                 correctValue = new bool[tileTransform.GetChild(0).childCount];
-                beachValue = new int[tileTransform.GetChild(0).childCount];
+                arrangeValue = new int[tileTransform.GetChild(0).childCount];
                 for (int j = 0; j < tileTransform.GetChild(0).childCount; j++) {
                     for (int k = 0; k < boardInfo.listAnswerPosition.Count; k++) {
                         // A cell already holding nCount images cannot take another.
@@ -383,7 +383,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                             continue;
                         correctValue[j] = board.GetTileContainer(tileTransform.GetChild(0).GetChild(j).position, Utility.GetComponent<Transform>(answer, boardInfo.listAnswerPosition[k].strAnswerPostion).position);
                         if (correctValue[j]) {
-                            beachValue[j] = k;
+                            arrangeValue[j] = k;
                             imageName = boardInfo.listTileInfo[i].strTileImageName;
                             boardInfo.listAnswerPosition[k].strImageNameAnswerList.Add(imageName);
                             // Overlapping images cancel in pairs. With an even number of images
@@ -420,9 +420,9 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                     // visible image with the same even/odd rule. The loop then tries another
                     // random cell.
                     int index = 0;
-                    for (int j = 0; j < beachValue.Length; j++) {
+                    for (int j = 0; j < arrangeValue.Length; j++) {
                         if (correctValue[j]) {
-                            index = beachValue[j];
+                            index = arrangeValue[j];
                             if (boardInfo.listAnswerPosition[index].strImageNameAnswerList.Count > 0)
                                 boardInfo.listAnswerPosition[index].strImageNameAnswerList.RemoveAt(boardInfo.listAnswerPosition[index].strImageNameAnswerList.Count - 1);
                             boardInfo.listAnswerPosition[index].strImageNameAnswer = boardInfo.listAnswerPosition[index].strImageNameAnswerList.Count % 2 == 0 ? "Tile_00" : boardInfo.listAnswerPosition[index].strImageNameAnswerList[boardInfo.listAnswerPosition[index].strImageNameAnswerList.Count - 1];
@@ -457,8 +457,8 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
 
     /// <summary>
     /// Order matters. The data loads first, and daily boards replace the grid size and answer cells
-    /// before any grid is built. Tiles are created before BeachTile, because it moves their
-    /// transforms. Hint tiles are created last, from the hints BeachTile produced.
+    /// before any grid is built. Tiles are created before ArrangeTile, because it moves their
+    /// transforms. Hint tiles are created last, from the hints ArrangeTile produced.
     /// </summary>
     private void CreateGameBoard()
     {
@@ -470,7 +470,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         LoadFileCreateBlock(boardInfo.nRow, boardInfo.nColumn, "TileContainer", string.Format("{0}/Answer", stageInfo.prefabName), "TileContainer_{0}", "back_block01_0{0}");
         LoadFileCreateTile();
         if (stageInfo.isDaily)
-            BeachTile();
+            ArrangeTile();
         SetExampleSprite();
         LoadFileCreateHintTile();
         board.Init(boardInfo);
@@ -528,11 +528,11 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         exampleTime = 1.1f;
         exampleAnim.Play("appear");
         exampleBlack.alpha = 0.5f;
-        Utility.UITweenAlhpa(exampleBlack.transform);
+        Utility.UITweenAlpha(exampleBlack.transform);
         isEffectSound = true;
         effectSoundTime = 0.7f;
         Utility.UITweenScale(label_Example_Stage.transform);
-        Utility.UITweenAlhpa(label_Example_Stage.transform);
+        Utility.UITweenAlpha(label_Example_Stage.transform);
     }
 
     private Transform CreateTransform(Transform transformParent, Vector3 vectorLocalPosition, string strName, Vector3 vectorLocalScale)
@@ -632,9 +632,9 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
 
     private void LoadFileCreateTile()
     {
-        Transform tile_Contianer = Utility.GetComponent<Transform>(this.transform, string.Format("{0}/Block", stageInfo.prefabName));
+        Transform tile_Container = Utility.GetComponent<Transform>(this.transform, string.Format("{0}/Block", stageInfo.prefabName));
         for (int i = 0; i < boardInfo.listTileInfo.Count; i++) {
-            boardInfo.listTileInfo[i].transformTile = TileManager.Get.Show(boardInfo.listTileInfo[i].strTileName, tile_Contianer).transform;
+            boardInfo.listTileInfo[i].transformTile = TileManager.Get.Show(boardInfo.listTileInfo[i].strTileName, tile_Container).transform;
             boardInfo.listTileInfo[i].transformTile.GetComponent<BlockInfo>().SetInfo(boardInfo.listTileInfo[i]);
         }
     }

@@ -13,7 +13,7 @@ public class UIGetItemPopup : UIPopup
     private UILabel uilabelItem;
     private UILabel uilabelClose;
 
-    private DB_Stage StageInfo;
+    private DB_Stage stage;
     private UIGetItemType uiGetItemType;
     
     protected override void OnAwake()
@@ -37,7 +37,7 @@ public class UIGetItemPopup : UIPopup
     }
     protected override void OnShow()
     {
-        Utility.UITweenPostion(transformContainer);
+        Utility.UITweenPosition(transformContainer);
         Utility.UITweenScale(transformContainer);
         SoundManager.Get.PlaySFX("Drop");
         uilabelClose.text = TableText.Get.GetUIText("Close");
@@ -48,10 +48,10 @@ public class UIGetItemPopup : UIPopup
         switch (uiGetItemType)
         {
             case UIGetItemType.Reward:
-                // Reward expects args[1] as the group and args[2] as the stage index; StageInfo is
+                // Reward expects args[1] as the group and args[2] as the stage index; stage is
                 // kept for the result popup opened on close.
-                StageInfo = TableStage.Get.GetStage((GroupType)Convert.ToInt32(args[1]), Convert.ToInt32(args[2]));
-                SaveItem(uiGetItemType, StageInfo.hintCount);
+                stage = TableStage.Get.GetStage((GroupType)Convert.ToInt32(args[1]), Convert.ToInt32(args[2]));
+                SaveItem(uiGetItemType, stage.hintCount);
                 break;
             case UIGetItemType.BuyShop:
                 SaveItem(uiGetItemType, Convert.ToInt32(args[1]));
@@ -60,10 +60,10 @@ public class UIGetItemPopup : UIPopup
                 SaveItem(uiGetItemType, TableSettings.Get.ADHintCount);
                 break;
             case UIGetItemType.Attendance:
-                int AttdendCount = Convert.ToInt32(args[1]);
+                int attendanceDay = Convert.ToInt32(args[1]);
                 // args[1] indexes Attendance_Hint directly, so it must lie within that table's
                 // bounds.
-                SaveItem(uiGetItemType, TableSettings.Get.Attendance_Hint[AttdendCount]);
+                SaveItem(uiGetItemType, TableSettings.Get.Attendance_Hint[attendanceDay]);
                 break;
             case UIGetItemType.RateHint:
                 SaveItem(uiGetItemType, TableSettings.Get.RateHint);
@@ -86,7 +86,7 @@ public class UIGetItemPopup : UIPopup
         {
             case UIGetItemType.Reward:
                 ParticleManager.Get.Show("particle_clear");
-                UIPopupManager.Get.Show("UI_Result", StageInfo.groupType, StageInfo.groupIndex);
+                UIPopupManager.Get.Show("UI_Result", stage.groupType, stage.groupIndex);
                 break;
             case UIGetItemType.Attendance:
                 EventManager.Get.SendGameEvent(GameEventType.ReShowUI);

@@ -40,7 +40,7 @@ public class UIMessageBox : UIPopup
 
         SoundManager.Get.PlaySFX("Drop");
         Utility.UITweenScale(this.containerTransform);
-        Utility.UITweenPostion(this.containerTransform);
+        Utility.UITweenPosition(this.containerTransform);
 
         // Layout: args[0] is the message, then pairs of a callback and a text key for each button.
         object[] args = this.GetArgs();

@@ -29,7 +29,7 @@ public class UIPlatform : UIPopup
     protected override void OnShow()
     {
         SoundManager.Get.PlaySFX("Drop");
-        Utility.UITweenPostion(transformContainer);
+        Utility.UITweenPosition(transformContainer);
         Utility.UITweenScale(transformContainer);
         achievementLabel.text = TableText.Get.GetUIText("Achievement");
         leaderboardLabel.text = TableText.Get.GetUIText("Leaderboard");

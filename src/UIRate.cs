@@ -31,7 +31,7 @@ public class UIRate : UIPopup
     protected override void OnShow()
     {
         ParticleManager.Get.Hide();
-        Utility.UITweenPostion(transformContainer);
+        Utility.UITweenPosition(transformContainer);
         Utility.UITweenScale(transformContainer);
         SoundManager.Get.PlaySFX("Drop");
         uilabelContext.text = TableText.Get.GetUIText("Rate_Message");

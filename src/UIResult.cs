@@ -11,7 +11,7 @@ public class UIResult : UIPopup
     private Transform transformContainer;
     private Transform transformAllClear;
     private Transform transformClear;
-    private db.DB_Stage StageInfo;
+    private db.DB_Stage stage;
 
     protected override void OnAwake()
     {
@@ -38,23 +38,23 @@ public class UIResult : UIPopup
         SoundManager.Get.PlaySFX("Drop");
         SoundManager.Get.PlaySFX("Game_over_2");
         Utility.UITweenScale(transformContainer);
-        Utility.UITweenPostion(transformContainer);
+        Utility.UITweenPosition(transformContainer);
         Utility.UITweenRotation(StarImage.transform);
-        StageInfo = TableStage.Get.GetStage((db.GroupType)System.Convert.ToInt32(args[0]), System.Convert.ToInt32(args[1]));
+        stage = TableStage.Get.GetStage((db.GroupType)System.Convert.ToInt32(args[0]), System.Convert.ToInt32(args[1]));
         
-        if (StageInfo.groupType == db.GroupType.Stage_Group_11 && StageInfo.groupIndex == 40)
+        if (stage.groupType == db.GroupType.Stage_Group_11 && stage.groupIndex == 40)
         {
             TutorialManager.Get.StartTutorial(db.TutorialID.Starter_Stage_40);
         }
 
         // If there is no next stage in the group, the all-clear layout replaces the next button.
-        var nextStgae = TableStage.Get.GetStage(StageInfo.groupType, StageInfo.groupIndex+1);
+        var nextStage = TableStage.Get.GetStage(stage.groupType, stage.groupIndex+1);
 
-        if (nextStgae != null)
+        if (nextStage != null)
         {
             Utility.SetVisible(transformClear, true);
             Utility.SetVisible(transformAllClear, false);
-            NextStageLabel.text = string.Format("{0}{1}", TableText.Get.GetUIText("Stage"), nextStgae.groupIndex);
+            NextStageLabel.text = string.Format("{0}{1}", TableText.Get.GetUIText("Stage"), nextStage.groupIndex);
         }
         else
         {
@@ -63,8 +63,8 @@ public class UIResult : UIPopup
             AllClearMessageLabel.text = TableText.Get.GetUIText("CategoryClear");
         }
 
-        GameManager.Get.GroupADD(StageInfo.groupType.ToString(), StageInfo.groupIndex);
-        AchievementManager.Get.CheckStageClear(StageInfo.number);
+        GameManager.Get.GroupADD(stage.groupType.ToString(), stage.groupIndex);
+        AchievementManager.Get.CheckStageClear(stage.number);
         GameManager.Get.SavePlayerInfo();
 
         // An interstitial shows only when play time reaches the threshold, ads are enabled by the
@@ -88,9 +88,9 @@ public class UIResult : UIPopup
      
         // Every 20th stage number shows the rate prompt, until the user rates once. For example,
         // stage 40 prompts and stage 41 does not.
-        if (GameManager.Get.playerInfo.RatePopup == false && StageInfo.number % 20 == 0)
+        if (GameManager.Get.playerInfo.RatePopup == false && stage.number % 20 == 0)
         {
-            UIPopupManager.Get.Show("UI_Rate", StageInfo.groupType,StageInfo.groupIndex, GameEventType.Game_Home);
+            UIPopupManager.Get.Show("UI_Rate", stage.groupType,stage.groupIndex, GameEventType.Game_Home);
         }
         else 
         {
@@ -102,13 +102,13 @@ public class UIResult : UIPopup
     {
         Close();
      
-        if (GameManager.Get.playerInfo.RatePopup == false && StageInfo.number % 20 == 0)
+        if (GameManager.Get.playerInfo.RatePopup == false && stage.number % 20 == 0)
         {
-            UIPopupManager.Get.Show("UI_Rate", StageInfo.groupType, StageInfo.groupIndex, GameEventType.Game_Retry);
+            UIPopupManager.Get.Show("UI_Rate", stage.groupType, stage.groupIndex, GameEventType.Game_Retry);
         }
         else
         {
-            EventManager.Get.SendGameEvent(GameEventType.Game_Retry, StageInfo.groupType, StageInfo.groupIndex);
+            EventManager.Get.SendGameEvent(GameEventType.Game_Retry, stage.groupType, stage.groupIndex);
         }
     }
 
@@ -116,15 +116,15 @@ public class UIResult : UIPopup
     {
         Close();
 
-        if (GameManager.Get.playerInfo.RatePopup == false && StageInfo.number % 20 == 0)
+        if (GameManager.Get.playerInfo.RatePopup == false && stage.number % 20 == 0)
         {
             // The next stage index is sent to the rate popup so that "No thanks" still moves
             // forward.
-            UIPopupManager.Get.Show("UI_Rate", StageInfo.groupType, StageInfo.groupIndex+1, GameEventType.Game_Next);
+            UIPopupManager.Get.Show("UI_Rate", stage.groupType, stage.groupIndex+1, GameEventType.Game_Next);
         }
         else
         {
-            EventManager.Get.SendGameEvent(GameEventType.Game_Next, StageInfo.groupType, StageInfo.groupIndex + 1);
+            EventManager.Get.SendGameEvent(GameEventType.Game_Next, stage.groupType, stage.groupIndex + 1);
         }
     }
 }

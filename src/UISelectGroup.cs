@@ -161,19 +161,19 @@ public class UISelectGroup : UIPopup, IEventListener
 	/// </summary>
 	void DailyMissionTime() {
 		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
-		bool time_Nomal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
+		bool time_Normal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
 		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
 		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
 
 		// Every SetButton call must run, even when the date flag is already false, because it
 		// records newly unlocked groups and can show the new-mission message.
 		time_Easy &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(DailyMissionType.Daily_Easy));
-		time_Nomal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(DailyMissionType.Daily_Normal));
+		time_Normal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(DailyMissionType.Daily_Normal));
 		time_Hard &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(DailyMissionType.Daily_Hard));
 		time_Master &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(DailyMissionType.Daily_Hall));
 
 
-		Utility.SetVisible(spriteDailyHighlight, time_Easy || time_Nomal || time_Hard || time_Master);
+		Utility.SetVisible(spriteDailyHighlight, time_Easy || time_Normal || time_Hard || time_Master);
 
 	}
 
@@ -209,7 +209,7 @@ public class UISelectGroup : UIPopup, IEventListener
 
 				return true;
 			case UnlockType.Stage_Star:
-				if (GameManager.Get.playerInfo.getStarCount < dailyMissionGroup.unlockConditon)
+				if (GameManager.Get.playerInfo.getStarCount < dailyMissionGroup.unlockCondition)
 					return false;
 				break;
 			case UnlockType.Stage_Group:

@@ -28,7 +28,7 @@ public class UISelectStage : UIPopup, IEventListener
 	#region Member
 
 	db.GroupType	groupType;
-	StageElements[] StageElement;
+	StageElements[] stageElements;
 	UICenterOnChild centerOnChild;
 
 	#endregion
@@ -73,12 +73,12 @@ public class UISelectStage : UIPopup, IEventListener
 		panelPage = Utility.GetComponent<UIPanel>(transform, "PagePanel");
 		transformStagePage = new Transform[centerOnChild.transform.childCount];
 
-		StageElement = new StageElements[centerOnChild.transform.childCount];
+		stageElements = new StageElements[centerOnChild.transform.childCount];
 
 		UIEventDelegateUtils.SetOnClick(Utility.GetComponent<UIButton>(transform, "SelectStage/Share"), OnClickShare);
 
-		for (int i = 0; i < StageElement.Length; i++) {
-			StageElement[i] = Utility.GetComponent<StageElements>(transform, string.Format("PagePanel/Page/Element_{0}", (i + 1)));
+		for (int i = 0; i < stageElements.Length; i++) {
+			stageElements[i] = Utility.GetComponent<StageElements>(transform, string.Format("PagePanel/Page/Element_{0}", (i + 1)));
 		}
 
 		for (int i = 0; i < transformStagePage.Length; i++) {
@@ -123,17 +123,17 @@ public class UISelectStage : UIPopup, IEventListener
 
 		// Elements past maxPage are hidden; the arrays are sized from the children under Page,
 		// which caps the page count.
-		for (int i = 0; i < StageElement.Length; i++) {
+		for (int i = 0; i < stageElements.Length; i++) {
 			if (i < maxPage) {
-				StageElement[i].gameObject.SetActive(true);
+				stageElements[i].gameObject.SetActive(true);
 				Utility.SetVisible(transformStagePage[i], true);
 
-				StageElement[i].SetData(groupType, i);
+				stageElements[i].SetData(groupType, i);
 
 				transformStagePage[i].localPosition = new Vector3(start + 50 * i, transformStagePage[i].localPosition.y);
 			}
 			else {
-				StageElement[i].gameObject.SetActive(false);
+				stageElements[i].gameObject.SetActive(false);
 
 				Utility.SetVisible(transformStagePage[i], false);
 			}
@@ -178,17 +178,17 @@ public class UISelectStage : UIPopup, IEventListener
 
 	void DailyMissionTime() {
 		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
-		bool time_Nomal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
+		bool time_Normal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
 		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
 		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
 
 		time_Easy &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Easy));
-		time_Nomal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Normal));
+		time_Normal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Normal));
 		time_Hard &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Hard));
 		time_Master &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Hall));
 	
 
-		Utility.SetVisible(spriteDailyHighlight, time_Easy || time_Nomal || time_Hard || time_Master);
+		Utility.SetVisible(spriteDailyHighlight, time_Easy || time_Normal || time_Hard || time_Master);
 		
 	}
 
@@ -217,7 +217,7 @@ public class UISelectStage : UIPopup, IEventListener
 
 				return true;
 			case db.UnlockType.Stage_Star:
-				if (GameManager.Get.playerInfo.getStarCount < dailyMissionGroup.unlockConditon)
+				if (GameManager.Get.playerInfo.getStarCount < dailyMissionGroup.unlockCondition)
 					return false;
 				break;
 			case db.UnlockType.Stage_Group:

@@ -59,7 +59,7 @@ public class UISetup : UIPopup
 
 		SoundManager.Get.PlaySFX("Drop");
 
-		Utility.UITweenPostion(transformContainer);
+		Utility.UITweenPosition(transformContainer);
 		Utility.UITweenScale(transformContainer);
 
 		titleLabel.text = TableText.Get.GetUIText("Option");

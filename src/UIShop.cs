@@ -14,7 +14,7 @@ public class UIShop : UIPopup, IEventListener
 	UILabel titleLabel;
 	UILabel restoreLabel;
 
-	ShopElement[] shopElemnt;
+	ShopElement[] shopElements;
 
 	Transform transformContainer;
 
@@ -27,7 +27,7 @@ public class UIShop : UIPopup, IEventListener
 	protected override void OnAwake() {
 		int shopCount = TableShop.Get.GetSize();
 
-		shopElemnt = new ShopElement[shopCount];
+		shopElements = new ShopElement[shopCount];
 
 		transformContainer = Utility.GetComponent<Transform>(transform, "Container");
 
@@ -35,7 +35,7 @@ public class UIShop : UIPopup, IEventListener
 
 		for (int i = 0; i < shopCount; i++) {
 			// Child names are "shop_0" plus the number, so they match only up to 9 items.
-			shopElemnt[i] = Utility.GetComponent<ShopElement>(transformContainer, string.Format("shop_0{0}", (i + 1)));
+			shopElements[i] = Utility.GetComponent<ShopElement>(transformContainer, string.Format("shop_0{0}", (i + 1)));
 		}
 
 		restoreLabel = Utility.GetComponent<UILabel>(transformContainer, "Restore/BtnLabel");
@@ -56,7 +56,7 @@ public class UIShop : UIPopup, IEventListener
 
 		SoundManager.Get.PlaySFX("Drop");
 
-		Utility.UITweenPostion(transformContainer);
+		Utility.UITweenPosition(transformContainer);
 		Utility.UITweenScale(transformContainer);
 
 		titleLabel.text = TableText.Get.GetUIText("Shop");
@@ -71,7 +71,7 @@ public class UIShop : UIPopup, IEventListener
 	void SetShopElement() {
 		ArrayList arrayList = json.GetField("result").list;
 
-		for (int i = 0; i < shopElemnt.Length; i++) {
+		for (int i = 0; i < shopElements.Length; i++) {
 
 			// Table items are numbered from 1.
 			db.DB_Shop shopData = TableShop.Get.GetItem(i + 1);
@@ -82,7 +82,7 @@ public class UIShop : UIPopup, IEventListener
 
 				// An item with no matching "iapsku" in the result is left unchanged.
 				if (jsonObject.GetField("iapsku").str.Equals(shopData.google_IAP)) {
-					shopElemnt[i].SetUI(shopData, jsonObject);
+					shopElements[i].SetUI(shopData, jsonObject);
 				}
 
 			}

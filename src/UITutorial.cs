@@ -8,7 +8,7 @@ using Firebase.Analytics;
 public class UITutorial : UIPopup, IEventListener
 {
 	int nowGuide;
-	bool isdelay;
+	bool isDelay;
 	float delayTime;
 	TutorialID tutorialID;
 
@@ -19,7 +19,7 @@ public class UITutorial : UIPopup, IEventListener
 	UISprite spriteMoveHand;
 	UISprite spriteClickHand;
 	UIButton buttonNext;
-	Transform HighlightButton;
+	Transform highlightButton;
 	Transform transformContainerText;
 	Transform transformCopyPanel;
 	Transform moveObjectParent;
@@ -41,9 +41,9 @@ public class UITutorial : UIPopup, IEventListener
 		spriteCenter = Utility.GetComponent<UISprite> (transform, "DarkenCenter");
 		spriteMoveHand = Utility.GetComponent<UISprite> (transform, "MovePoint");
 		spriteClickHand = Utility.GetComponent<UISprite> (transform, "Picking");
-		HighlightButton = Utility.GetComponent<Transform> (transformCopyPanel, "PlayBtn_ef");
-		effect_01 = Utility.GetComponent<UISprite> (HighlightButton, "PlayBtn_ef_01");
-		effect_02 = Utility.GetComponent<UISprite> (HighlightButton, "PlayBtn_ef_02");
+		highlightButton = Utility.GetComponent<Transform> (transformCopyPanel, "PlayBtn_ef");
+		effect_01 = Utility.GetComponent<UISprite> (highlightButton, "PlayBtn_ef_01");
+		effect_02 = Utility.GetComponent<UISprite> (highlightButton, "PlayBtn_ef_02");
 	}
 
 	protected override void OnShow ()
@@ -66,12 +66,12 @@ public class UITutorial : UIPopup, IEventListener
 
 	void Update ()
 	{
-		if(isdelay)
+		if(isDelay)
 		{
 			delayTime = Mathf.Max (0f, delayTime - Time.deltaTime);
 			if(delayTime == 0f)
 			{
-				isdelay = false;
+				isDelay = false;
 				SetTutorialGuideDialog ();
 			}
 		}
@@ -81,13 +81,13 @@ public class UITutorial : UIPopup, IEventListener
 	{
 		spriteCenter.alpha = 0.01f;		
 		nowGuide++;
-		isdelay = true; 
+		isDelay = true; 
 		delayTime = listTutorial [nowGuide].openDelay;
 
 		transformContainerText.SetVisible (false);
 		spriteMoveHand.SetVisible (false);
 		spriteClickHand.SetVisible (false);
-		HighlightButton.SetVisible (false);
+		highlightButton.SetVisible (false);
 		TutorialManager.Get.tutorialTileMove = false;
 	}
 
@@ -107,7 +107,7 @@ public class UITutorial : UIPopup, IEventListener
 			SetGuideObject (listTutorial[nowGuide].highlightBtn2);
 			break;
 		case NextType.HighlightBtnNext:
-			HighlightButton.SetVisible (true);
+			highlightButton.SetVisible (true);
 			SetGuideButton (listTutorial[nowGuide].highlightBtn1);
 			buttonNext.SetVisible (false);
 			break;
@@ -190,7 +190,7 @@ public class UITutorial : UIPopup, IEventListener
 			guidebuttonCopy = Instantiate (guidebutton, guidebutton.transform.position, guidebutton.transform.localRotation, transformCopyPanel);
 			guidebuttonCopy.SetActive (true);
 			guidebuttonCopy.GetComponent<UIButton> ().SetOnClick (OnGuideBtnNext);
-			HighlightButton.position = guidebutton.transform.position;
+			highlightButton.position = guidebutton.transform.position;
 			UISprite sprite = guidebuttonCopy.GetComponent<UISprite> ();
 			effect_01.height = sprite.height;
 			effect_01.width = sprite.width;
@@ -218,7 +218,7 @@ public class UITutorial : UIPopup, IEventListener
 	IEnumerator SetGuideObjectTime(string guideButtonName)
 	{
 		SetGuideObject (guideButtonName);
-		for (int i = 0; i < TableSettings.Get.HintAlramCount; i++) {
+		for (int i = 0; i < TableSettings.Get.HintAlarmCount; i++) {
 			guidebuttonCopy.SetActive (true);
 			yield return new WaitForSeconds (0.7f);
 			guidebuttonCopy.SetActive (false);

@@ -85,7 +85,7 @@ public static class Utility
 		GC.WaitForPendingFinalizers ();
 	}
 
-	public static void UITweenPostion (this Transform transform)
+	public static void UITweenPosition (this Transform transform)
 	{
 		TweenPosition tempPosition = transform.GetComponent<TweenPosition> ();
 		if (tempPosition != null) {
@@ -113,7 +113,7 @@ public static class Utility
 		}
 	}
 
-	public static void UITweenAlhpa (this Transform transform)
+	public static void UITweenAlpha (this Transform transform)
 	{
 		TweenAlpha tempAlpha = transform.GetComponent<TweenAlpha> ();
 		if (tempAlpha != null) {
@@ -124,10 +124,10 @@ public static class Utility
 
 	public static void UITweenRotation (this Transform transform)
 	{
-		TweenRotation tempScale = transform.GetComponent<TweenRotation> ();
-		if (tempScale != null) {
-			tempScale.ResetToBeginning ();
-			tempScale.enabled = true;
+		TweenRotation tempRotation = transform.GetComponent<TweenRotation> ();
+		if (tempRotation != null) {
+			tempRotation.ResetToBeginning ();
+			tempRotation.enabled = true;
 		}
 	}
 

@@ -18,7 +18,7 @@ public class VerifyUpdateApp_Process : IInitializeProcess
         m_state = E_PatchState.Processing;
     }
 
-    public override void EndProcess(string reslutText)
+    public override void EndProcess(string resultText)
     {
         m_initalizeManager.NextStep(E_PatchType.LoadDataTable);
     }

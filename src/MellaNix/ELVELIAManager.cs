@@ -215,7 +215,7 @@ namespace MellaNix
         {
         }
 
-        public delegate void PurchaseSuccessDelegate(string iapsku, string recript);
+        public delegate void PurchaseSuccessDelegate(string iapsku, string receipt);
 
         public delegate void PurchaseFailedExitDelegate(iELVELIABillingErrorCode res);
 
@@ -279,7 +279,7 @@ namespace MellaNix
             _nativeBridge.GetListOwnedProducts(code);
         }
 
-        public delegate void PurchaseListingDetailsDelegate(string iapsku, string recript);
+        public delegate void PurchaseListingDetailsDelegate(string iapsku, string receipt);
 
         public void GetPurchaseListingDetails(string iapsku, PurchaseListingDetailsDelegate callback)
         {
@@ -305,7 +305,7 @@ namespace MellaNix
             _nativeBridge.GetProductListingDetails(skulist, code);
         }
 
-        public delegate void GetProductInfoDelegate(string iapsku, string recript);
+        public delegate void GetProductInfoDelegate(string iapsku, string receipt);
 
         public ELVELIAUser GetCurrentUser()
         {

@@ -8,7 +8,7 @@ namespace db {
         private string                  _dailyGroupTitle = string.Empty;
         private UnlockType              _unlockType = 0;
         private string                  _unlockChapter = string.Empty;
-        private int                     _unlockConditon = 0;
+        private int                     _unlockCondition = 0;
         private int                     _hint = 0;
 
         // copy construction
@@ -20,7 +20,7 @@ namespace db {
 			this.dailyGroupTitle = rho.dailyGroupTitle;
 			this.unlockType = rho.unlockType;
 			this.unlockChapter = rho.unlockChapter;
-			this.unlockConditon = rho.unlockConditon;
+			this.unlockCondition = rho.unlockCondition;
 			this.hint = rho.hint;
 		}
 		
@@ -60,12 +60,12 @@ namespace db {
             }
         }
 
-        public int unlockConditon {
+        public int unlockCondition {
             get {
-                return _unlockConditon;
+                return _unlockCondition;
             }
             set {
-                _unlockConditon = value;
+                _unlockCondition = value;
             }
         }
 
@@ -97,7 +97,7 @@ namespace db {
             // unlockChapter
             size += BinaryCodec.Size(unlockChapter);
 
-            // unlockConditon
+            // unlockCondition
             size += sizeof(int);
 
             // hint
@@ -135,8 +135,8 @@ namespace db {
                 return false;
             }
 
-            // unlockConditon
-            if (!BinaryCodec.Encode(encoder, unlockConditon)) {
+            // unlockCondition
+            if (!BinaryCodec.Encode(encoder, unlockCondition)) {
                 return false;
             }
 
@@ -182,13 +182,13 @@ namespace db {
                 return false;
             }
 
-            // unlockConditon
+            // unlockCondition
             {
                 int val;
                 if (!BinaryCodec.Decode(decoder, out val)) {
                     return false;
                 }
-                unlockConditon = val;
+                unlockCondition = val;
             }
 
             // hint

@@ -1,6 +1,6 @@
 namespace db {
     /// <summary>
-    /// The fields are declared in a different order from how they are stored: index, hint and bouns
+    /// The fields are declared in a different order from how they are stored: index, hint and bonus
     /// as ints, then google_IAP, apple_IAP and textid as strings.
     /// </summary>
     public class DB_Shop {
@@ -8,7 +8,7 @@ namespace db {
         private string                  _google_IAP = string.Empty;
         private string                  _apple_IAP = string.Empty;
         private int                     _hint = 0;
-        private int                     _bouns = 0;
+        private int                     _bonus = 0;
         private string                  _textid = string.Empty;
 
         // copy construction
@@ -20,7 +20,7 @@ namespace db {
 			this.google_IAP = rho.google_IAP;
 			this.apple_IAP = rho.apple_IAP;
 			this.hint = rho.hint;
-			this.bouns = rho.bouns;
+			this.bonus = rho.bonus;
 			this.textid = rho.textid;
 		}
 		
@@ -60,12 +60,12 @@ namespace db {
             }
         }
 
-        public int bouns {
+        public int bonus {
             get {
-                return _bouns;
+                return _bonus;
             }
             set {
-                _bouns = value;
+                _bonus = value;
             }
         }
 
@@ -98,7 +98,7 @@ namespace db {
             // hint
             size += sizeof(int);
 
-            // bouns
+            // bonus
             size += sizeof(int);
 
             // textid
@@ -121,8 +121,8 @@ namespace db {
                 return false;
             }
 
-            // bouns
-            if (!BinaryCodec.Encode(encoder, bouns)) {
+            // bonus
+            if (!BinaryCodec.Encode(encoder, bonus)) {
                 return false;
             }
 
@@ -166,13 +166,13 @@ namespace db {
                 hint = val;
             }
 
-            // bouns
+            // bonus
             {
                 int val;
                 if (!BinaryCodec.Decode(decoder, out val)) {
                     return false;
                 }
-                bouns = val;
+                bonus = val;
             }
 
             // google_IAP

@@ -12,7 +12,7 @@ public class DB_StageGroup
     private string            _groupTitle		= string.Empty;
     private string            _groupContent		= string.Empty;
     private UnlockType        _unlockType		= new UnlockType();
-    private int               _unlockConditon	= new int();
+    private int               _unlockCondition	= new int();
 
 	public DB_StageGroup() : base() {}
     public DB_StageGroup(DB_StageGroup rho)
@@ -21,17 +21,17 @@ public class DB_StageGroup
         groupTitle = rho.groupTitle;
         groupContent = rho.groupContent;
         unlockType = rho.unlockType;
-        unlockConditon = rho.unlockConditon;
+        unlockCondition = rho.unlockCondition;
     }
 
     public GroupType         groupType		{ get { return _groupType; }		set { _groupType = value; } }
     public string            groupTitle		{ get { return _groupTitle; }		set { _groupTitle = value; } }
     public string            groupContent	{ get { return _groupContent; }		set { _groupContent = value; } }
     public UnlockType        unlockType		{ get { return _unlockType; }		set { _unlockType = value; } }
-    public int               unlockConditon	{ get { return _unlockConditon; }	set { _unlockConditon = value; } }
+    public int               unlockCondition	{ get { return _unlockCondition; }	set { _unlockCondition = value; } }
 
     /// <summary>
-    /// Fixed part is 12 bytes (groupType, unlockType, unlockConditon) plus both encoded strings. It
+    /// Fixed part is 12 bytes (groupType, unlockType, unlockCondition) plus both encoded strings. It
     /// must match what Encode writes.
     /// </summary>
     public uint GetSize()
@@ -41,12 +41,12 @@ public class DB_StageGroup
                 size += BinaryCodec.Size(groupTitle);
                 size += BinaryCodec.Size(groupContent);
                 size += 4;/// unlockType
-                size += 4;/// unlockConditon
+                size += 4;/// unlockCondition
         return size;
     }
 	
 	/// <summary>
-	/// Order is groupType, title, content, unlockType, unlockConditon. Decode and GetSize depend on
+	/// Order is groupType, title, content, unlockType, unlockCondition. Decode and GetSize depend on
 	/// it, and reordering breaks reading existing data files.
 	/// </summary>
 	public bool Encode(BinaryEncoder encoder)
@@ -55,7 +55,7 @@ public class DB_StageGroup
 		if (false == BinaryCodec.Encode(encoder, groupTitle)) return false;
 		if (false == BinaryCodec.Encode(encoder, groupContent)) return false;
 		{ int value = (int)unlockType; if (false == BinaryCodec.Encode(encoder, value)) return false; }
-		if (false == BinaryCodec.Encode(encoder, unlockConditon)) return false;
+		if (false == BinaryCodec.Encode(encoder, unlockCondition)) return false;
 		return true;
 	}
 	
@@ -70,7 +70,7 @@ public class DB_StageGroup
 		if (false == BinaryCodec.Decode(decoder, out _groupTitle)) return false;
 		if (false == BinaryCodec.Decode(decoder, out _groupContent)) return false;
 		{ int value = 0; if (false == BinaryCodec.Decode(decoder, out value)) return false; _unlockType = (UnlockType)value; }
-		{ int value = new int(); if (false == BinaryCodec.Decode(decoder, out value)) return false; unlockConditon = value; }
+		{ int value = new int(); if (false == BinaryCodec.Decode(decoder, out value)) return false; unlockCondition = value; }
 		return true;
 	}
 }
