@@ -32,9 +32,7 @@ public class AdMobManager : MonoBehaviour
 
     void RequestBannerAd()
     {
-        string adUnitId;
-
-        adUnitId = "ca-app-pub-0000000000000000/0000000000";
+        string adUnitId = "ca-app-pub-0000000000000000/0000000000";
 
         if (bannerView != null)
         {

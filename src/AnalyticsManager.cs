@@ -20,7 +20,7 @@ public class AnalyticsManager
         }
     }
 
-    //Firsebase.
+    //Firebase.
     public void EventAnalyticStageClear(bool stageFirst, string groupType, int stageNumber)
     {
         string eventName = stageFirst ? "StageFirstClear" : "StageClear";

@@ -47,12 +47,8 @@ public class EventQueue<TEvent, TArgument, HandlerType> where HandlerType : Gene
         }
         else
         {
-            if (gameEventListenerList.Remove(eventListener))
-            {
-            }
-            else if (newGameEventListenerList.Remove(eventListener))
-            {
-            }
+            if (!gameEventListenerList.Remove(eventListener))
+                newGameEventListenerList.Remove(eventListener);
         }
     }
 

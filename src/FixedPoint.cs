@@ -5,10 +5,10 @@ public struct FixedPoint
 {
 	public int RawValue;
 	
-	public static readonly FixedPoint MinValue = FixedPoint.FromRawValue(-2147483648);
-	public static readonly FixedPoint MaxValue = FixedPoint.FromRawValue((int)2147483647);
+	public static readonly FixedPoint MinValue = FixedPoint.FromRawValue(int.MinValue);
+	public static readonly FixedPoint MaxValue = FixedPoint.FromRawValue(int.MaxValue);
 	public static readonly FixedPoint Zero        = FixedPoint.FromRawValue(0);
-	public static readonly FixedPoint One         = FixedPoint.FromRawValue(100);
+	public static readonly FixedPoint One         = FixedPoint.FromRawValue(Mathi.Scale);
     public static readonly FixedPoint PointOne    = FixedPoint.FromRawValue(10);
     public static readonly FixedPoint PointZeroOne = FixedPoint.FromRawValue(1);
     public static readonly FixedPoint Two = FixedPoint.From(2,0,0);
@@ -156,13 +156,13 @@ public struct FixedPoint
 
     public FixedPoint Square()
     {
-        this.RawValue = ((this.RawValue*this.RawValue)/100);
+        this.RawValue = ((this.RawValue*this.RawValue)/Mathi.Scale);
         return this;
     }
 
     public FixedPoint SquareRoot()
     {
-        FixedPoint value = FixedPoint.FromRawValue((int)Mathi.Sqrt((uint)((this.RawValue)*100)));
+        FixedPoint value = FixedPoint.FromRawValue((int)Mathi.Sqrt((uint)((this.RawValue)*Mathi.Scale)));
         return value;
     }
 
@@ -183,12 +183,12 @@ public struct FixedPoint
 
     public static FixedPoint operator * (FixedPoint v1, FixedPoint v2)
     {
-        return new FixedPoint { RawValue = ((v1.RawValue * v2.RawValue) / 100) };
+        return new FixedPoint { RawValue = ((v1.RawValue * v2.RawValue) / Mathi.Scale) };
 	}
 
 	public static FixedPoint operator / (FixedPoint v1, FixedPoint v2)
     {
-        return new FixedPoint { RawValue = ((v1.RawValue * 100 / v2.RawValue)) };
+        return new FixedPoint { RawValue = ((v1.RawValue * Mathi.Scale / v2.RawValue)) };
 	}
 	
 	public static bool operator == (FixedPoint v1, FixedPoint v2)
@@ -232,7 +232,7 @@ public struct FixedPoint
 
     public override String ToString()
     {
-        return string.Format("{0}{1}.{2}", this.RawValue >= 0 ? string.Empty : "-", Mathi.Abs(this.RawValue) / 100, (Mathi.Abs(this.RawValue) % 100).ToString("D2"));
+        return string.Format("{0}{1}.{2}", this.RawValue >= 0 ? string.Empty : "-", Mathi.Abs(this.RawValue) / Mathi.Scale, (Mathi.Abs(this.RawValue) % Mathi.Scale).ToString("D2"));
     }
 	
 	public float ToNondeterministic()

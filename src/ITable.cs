@@ -37,8 +37,7 @@ public abstract class ITable {
         // next call.
         if (LstLoadname.ContainsKey(name) == false)
         {
-            bool isSuccess = false;
-            isSuccess = TableLoader.ReadDataTable_Resource(name, onReadDataTable);
+            bool isSuccess = TableLoader.ReadDataTable_Resource(name, onReadDataTable);
             if (isSuccess == false)
             {
                 Debug.LogError("TableLoader.ReadDataTable_AssetBundle( " + name + " ) failed to load");

@@ -158,8 +158,6 @@ public class InitalizeManager : MonoBehaviour
         {
             Debug.LogWarning("[Patch] Failed to enter next step: " + nextStep);
         }
-
-        return;
     }
 
     /// <summary>
@@ -169,8 +167,7 @@ public class InitalizeManager : MonoBehaviour
     /// <returns>Patch Process.</returns>
     public IInitializeProcess GetPatchProcess(E_PatchType patchType)
     {
-        IInitializeProcess process = m_dicInitializeProcesses[patchType];
-        return process;
+        return m_dicInitializeProcesses[patchType];
     }
 }
 

@@ -8,7 +8,7 @@ public class MessageBox
     /// </summary>
     public static void Show(string message)
     {
-        MessageBox.Show(message, (EventDelegate.Callback)MessageBox.Hide, "Close");
+        MessageBox.Show(message, MessageBox.Hide, "Close");
     }
 
     public static void Show(string message, EventDelegate.Callback middleButtonCallBack, string strButton)

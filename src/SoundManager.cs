@@ -186,7 +186,6 @@ public class SoundManager : MonoBehaviour
 
     private IEnumerator _StopMusic(float fadeTime)
     {
-        AudioClip music = null;
         m_bgmClipName = string.Empty;
 
         float curFadeTime = 0f;
@@ -205,7 +204,6 @@ public class SoundManager : MonoBehaviour
 
         m_bgmAudioSource.volume = 0f;
         m_bgmAudioSource.Stop();
-        music = m_bgmAudioSource.clip;
         m_bgmAudioSource.clip = null;
     }
 

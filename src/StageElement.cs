@@ -32,7 +32,7 @@ public class StageElement : MonoBehaviour
 
 		stageNumberLabel.text = string.Format ("{0}", stageInfo.groupIndex);
 		// The hint marker shows only for stages with a hint count above zero.
-		Utility.SetVisible (hintSprite, stageInfo.hintCount > 0 ? true : false);
+		Utility.SetVisible (hintSprite, stageInfo.hintCount > 0);
 		
 		switch (GameManager.Get.StageClearState(stageInfo.groupType.ToString(), stageInfo.groupIndex))
         {

@@ -35,7 +35,7 @@ public class StoreManager
 
     void OnGetListOwnProductsDelegate(JSONObject jsonObject)
     {
-        ArrayList arrList = (ArrayList)jsonObject.GetField("purchase_list").list;
+        ArrayList arrList = jsonObject.GetField("purchase_list").list;
         if (arrList != null)
         {
             string iapSKU = string.Empty;

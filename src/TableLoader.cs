@@ -26,12 +26,12 @@ public static class TableLoader {
 	public static IEnumerator AllScriptLoadAsync_Internal()
 	{
         List<TableLoader.Callback> loadList = new List<TableLoader.Callback>();
-        loadList.Add((TableLoader.Callback)TableSettings.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableText.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableStage.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableTutorial.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableShop.CreateInstance);
-        loadList.Add((TableLoader.Callback)TableAchievement.CreateInstance);
+        loadList.Add(TableSettings.CreateInstance);
+        loadList.Add(TableText.CreateInstance);
+        loadList.Add(TableStage.CreateInstance);
+        loadList.Add(TableTutorial.CreateInstance);
+        loadList.Add(TableShop.CreateInstance);
+        loadList.Add(TableAchievement.CreateInstance);
 
         foreach (var loading in loadList)
         {

@@ -53,9 +53,6 @@ public class TableSettings : ITable
     int _ADHintCount = 0;
     public int ADHintCount { get { return _ADHintCount; } }
 
-    /// <summary>
-    /// Sizes 3 and 7 must match the loop bounds in PostProcess.
-    /// </summary>
     int[] _HintBuy = new int[3];
     public int[] HintBuy { get { return _HintBuy; } }
 
@@ -165,12 +162,12 @@ public class TableSettings : ITable
         _ADHintCount = Setting("ADHintCount");
         // Keys are 1-based: i = 0 reads "HintBuy_1" and "HintPrice_1", up to "HintBuy_3" and
         // "HintPrice_3".
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < _HintBuy.Length; ++i)
         {
             _HintBuy[i] = Setting(string.Format("HintBuy_{0}", i + 1));
             _HintPrice[i] = Setting(string.Format("HintPrice_{0}", i + 1));
         }
-        for (int i = 0; i < 7; ++i)
+        for (int i = 0; i < _Attendance_Hint.Length; ++i)
         {
             _Attendance_Hint[i] = Setting(string.Format("Attendance_Hint_{0}", i + 1));
             _Attendance_Star[i] = Setting(string.Format("Attendance_Star_{0}", i + 1));

@@ -86,7 +86,7 @@ public class TableText : ITable
         for (int i = 0; i < list.Count; ++i)
         {
             string id = list[i].id.Trim();
-            string text = string.Format("{0}",list[i].text.Trim());
+            string text = list[i].text.Trim();
             // For a duplicate id, the later row overwrites the earlier one.
             if (!s_uiTextDictionary.ContainsKey(id))
             {

@@ -66,7 +66,7 @@ public class TileManager {
 		GameObject tile = null;
 
 		if (null != tileObject) {
-			tile = GameObject.Instantiate(tileObject, transformParent) as GameObject;
+			tile = GameObject.Instantiate(tileObject, transformParent);
 			// The instance is renamed to the prefab name so Hide can pool it under the same key.
 			tile.name = strTileName;
 			activeTileList.Add(tile);

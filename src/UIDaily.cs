@@ -93,19 +93,19 @@ public class UIDaily : UIPopup {
 		SetTimer(GameManager.Get.Last_DailyMission_Easy_Date, labelEasyBtn);
 		// A play date in the past or the future both give a non-zero day difference, so the button
 		// is enabled.
-		SetButton(easy, buttonEasy, labelEasyHint, spriteEasy, ((DateTime.Now.Date - GameManager.Get.Last_DailyMission_Easy_Date.Date).Days == 0) ? false : true);
+		SetButton(easy, buttonEasy, labelEasyHint, spriteEasy, (DateTime.Now.Date - GameManager.Get.Last_DailyMission_Easy_Date.Date).Days != 0);
 
 		labelNormal.text = TableText.Get.GetUIText(normal.dailyGroupTitle);
 		SetTimer(GameManager.Get.Last_DailyMission_Normal_Date, labelNormalBtn);
-		SetButton(normal, buttonNormal, labelNormalHint, spriteNormal, ((DateTime.Now.Date - GameManager.Get.Last_DailyMission_Normal_Date.Date).Days == 0) ? false : true);
+		SetButton(normal, buttonNormal, labelNormalHint, spriteNormal, (DateTime.Now.Date - GameManager.Get.Last_DailyMission_Normal_Date.Date).Days != 0);
 
 		labelHard.text = TableText.Get.GetUIText(hard.dailyGroupTitle);
 		SetTimer(GameManager.Get.Last_DailyMission_Hard_Date, labelHardBtn);
-		SetButton(hard, buttonHard, labelHardHint, spriteHard, ((DateTime.Now.Date - GameManager.Get.Last_DailyMission_Hard_Date.Date).Days == 0) ? false : true);
+		SetButton(hard, buttonHard, labelHardHint, spriteHard, (DateTime.Now.Date - GameManager.Get.Last_DailyMission_Hard_Date.Date).Days != 0);
 
 		labelHall.text = TableText.Get.GetUIText(hall.dailyGroupTitle);
 		SetTimer(GameManager.Get.Last_DailyMission_Master_Date, labelHallBtn);
-		SetButton(hall, buttonHall, labelHallHint, spriteHall, ((DateTime.Now.Date - GameManager.Get.Last_DailyMission_Master_Date.Date).Days == 0) ? false : true);
+		SetButton(hall, buttonHall, labelHallHint, spriteHall, (DateTime.Now.Date - GameManager.Get.Last_DailyMission_Master_Date.Date).Days != 0);
 	}
 
 	/// <summary>

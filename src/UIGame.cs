@@ -6,7 +6,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
-public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventType, object[]>
+public class UIGame : UIPopup, IEventListener
 {
     private int useItemCount;
 
@@ -168,7 +168,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         } else {
             label_Position_Hint.text = GameManager.Get.playerInfo.hint_Count.ToString();
             // With no hints left, the button is disabled.
-            button_Position_Hint.isEnabled = GameManager.Get.playerInfo.hint_Count == 0 ? false : true;
+            button_Position_Hint.isEnabled = GameManager.Get.playerInfo.hint_Count != 0;
         }
     }  
 
@@ -201,7 +201,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         // Confirming fades out and returns home. Continue just closes the box.
         MessageBox.Show(TableText.Get.GetUIText("GameEnd"), delegate() {
             ParticleManager.Get.Hide();
-            FadeController.Instance.StartFadeInOut(new Action(ClickHome));
+            FadeController.Instance.StartFadeInOut(ClickHome);
             MessageBox.Hide(); 
             return;
         }, "GameOut", MessageBox.Hide, "continue");  
@@ -368,8 +368,8 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         // position and scale are saved here and restored after the placement is found.
         for (int i = 0; i < boardInfo.listTileInfo.Count; i++) {
             tileTransform = boardInfo.listTileInfo[i].transformTile;
-            tilePosition = new Vector3(tileTransform.position.x, tileTransform.position.y, tileTransform.position.z);
-            tileLocalScale = new Vector3(tileTransform.localScale.x, tileTransform.localScale.y, tileTransform.localScale.z);
+            tilePosition = tileTransform.position;
+            tileLocalScale = tileTransform.localScale;
             do {
                 nCorrectPosition = UnityEngine.Random.Range(0, boardInfo.nRow * boardInfo.nColumn);
                 tileTransform.position = Utility.GetComponent<Transform>(answer, boardInfo.listAnswerPosition[nCorrectPosition].strAnswerPostion).position;
@@ -451,8 +451,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
         for (int i = 0; i < result.Length; i++) {
             isCorrect &= result[i];
         }
-        bool reValue = isCorrect;
-        return reValue;
+        return isCorrect;
     }
 
     /// <summary>
@@ -713,7 +712,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                 break;
             case GameEventType.Game_Home:
                 ParticleManager.Get.Hide();
-                FadeController.Instance.StartFadeInOut(new Action(ClickHome));
+                FadeController.Instance.StartFadeInOut(ClickHome);
                 break;
             case GameEventType.Game_Retry:
             case GameEventType.Game_Next:
@@ -725,7 +724,7 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
                 stageInfo.number = stage.groupIndex;
                 stageInfo.groupType = stage.groupType;
                 stageInfo.prefabName = stage.prefabName;
-                FadeController.Instance.StartFadeInOut(new Action(NextPlay));
+                FadeController.Instance.StartFadeInOut(NextPlay);
                 break;
             case GameEventType.RewardMessage:
                 // Blocks further input once the stage is finished.
@@ -791,8 +790,8 @@ public class UIGame : UIPopup, IEventListener, GenericEventListener<GameEventTyp
             DateTime timer = GameManager.Get.Last_ADTimer.AddMinutes(TableSettings.Get.ADTime);
             gapTime = timer - DateTime.Now;
             Utility.SetVisible(label_ADS, true);
-            // Remaining time is shown as minutes:seconds without zero padding. For example, 4
-            // minutes 5 seconds shows as "4:5".
+            // Remaining time is shown as whole minutes:seconds, the seconds padded. For example, 4
+            // minutes 5 seconds shows as "4:05".
             label_ADS.text = string.Format("{0}:{1:00}", (int)gapTime.TotalMinutes, gapTime.Seconds);
         }
     }

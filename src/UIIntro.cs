@@ -95,16 +95,16 @@ public class UIIntro : UIPopup, IEventListener
         EventManager.Get.AddEventListener(this);
 
         // Both sign-in and sign-out go to the same handler, so either one moves the intro forward.
-        MellaNix.ELVELIAManager.GetInstance().AddSignInEvent(new MellaNix.ELVELIAManager.SignInDelegate(OnSignCallback));
-        MellaNix.ELVELIAManager.GetInstance().AddSignOutEvent(new MellaNix.ELVELIAManager.SignOutDelegate(OnSignCallback));
+        MellaNix.ELVELIAManager.GetInstance().AddSignInEvent(OnSignCallback);
+        MellaNix.ELVELIAManager.GetInstance().AddSignOutEvent(OnSignCallback);
     }
 
     void OnDisable()
     {
         EventManager.Get.RemoveEventListener(this);
 
-        MellaNix.ELVELIAManager.GetInstance().RemoveSignInEvent(new MellaNix.ELVELIAManager.SignInDelegate(OnSignCallback));
-        MellaNix.ELVELIAManager.GetInstance().RemoveSignOutEvent(new MellaNix.ELVELIAManager.SignOutDelegate(OnSignCallback));
+        MellaNix.ELVELIAManager.GetInstance().RemoveSignInEvent(OnSignCallback);
+        MellaNix.ELVELIAManager.GetInstance().RemoveSignOutEvent(OnSignCallback);
     }
     public void OnHandleEvent(GameEventType gameEventType, params object[] args)
     {
@@ -127,7 +127,7 @@ public class UIIntro : UIPopup, IEventListener
     // 광고 호출하기 
     void GetShowAD()
     {
-        MellaNix.ELVELIAManager.GetInstance().GetAdsFlag(new MellaNix.ELVELIAManager.GetAdsFlagDelegate(GetShowADCallBack));
+        MellaNix.ELVELIAManager.GetInstance().GetAdsFlag(GetShowADCallBack);
     }
 
     void GetShowADCallBack(string showAD)

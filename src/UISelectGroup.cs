@@ -151,7 +151,7 @@ public class UISelectGroup : UIPopup, IEventListener
 	/// Highlights the attendance button whenever the last attendance date differs from today's.
 	/// </summary>
 	void AttendanceTime() {
-		bool time = DateTime.Now.Date == GameManager.Get.Last_Attendance_Date.Date ? false : true;
+		bool time = DateTime.Now.Date != GameManager.Get.Last_Attendance_Date.Date;
 
 		Utility.SetVisible(spriteAttendanceHighlight, time);
 	}
@@ -160,10 +160,10 @@ public class UISelectGroup : UIPopup, IEventListener
 	/// The daily highlight shows when at least one tier is both unlocked and not yet done today.
 	/// </summary>
 	void DailyMissionTime() {
-		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
-		bool time_Normal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
-		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
-		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
+		bool time_Easy = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Easy_Date.Date;
+		bool time_Normal = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Normal_Date.Date;
+		bool time_Hard = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Hard_Date.Date;
+		bool time_Master = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Master_Date.Date;
 
 		// Every SetButton call must run, even when the date flag is already false, because it
 		// records newly unlocked groups and can show the new-mission message.

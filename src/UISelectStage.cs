@@ -171,16 +171,16 @@ public class UISelectStage : UIPopup, IEventListener
 	}
 
 	void AttendanceTime() {
-		bool time = DateTime.Now.Date == GameManager.Get.Last_Attendance_Date.Date ? false : true;
+		bool time = DateTime.Now.Date != GameManager.Get.Last_Attendance_Date.Date;
 
 		Utility.SetVisible(spriteAttendanceHighlight, time);
 	}
 
 	void DailyMissionTime() {
-		bool time_Easy = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Easy_Date.Date ? false : true;
-		bool time_Normal = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Normal_Date.Date ? false : true;
-		bool time_Hard = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Hard_Date.Date ? false : true;
-		bool time_Master = DateTime.Now.Date == GameManager.Get.Last_DailyMission_Master_Date.Date ? false : true;
+		bool time_Easy = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Easy_Date.Date;
+		bool time_Normal = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Normal_Date.Date;
+		bool time_Hard = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Hard_Date.Date;
+		bool time_Master = DateTime.Now.Date != GameManager.Get.Last_DailyMission_Master_Date.Date;
 
 		time_Easy &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Easy));
 		time_Normal &= SetButton(TableDailyMission.Get.GetDailyMissionGroup(db.DailyMissionType.Daily_Normal));

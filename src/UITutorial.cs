@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using db;
-using Firebase.Analytics;
 
 public class UITutorial : UIPopup, IEventListener
 {

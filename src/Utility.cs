@@ -191,9 +191,7 @@ public static class Utility
 			xBuff = ms.ToArray ();
 		}
 
-		String Output = Convert.ToBase64String (xBuff);
-
-		return Output;
+		return Convert.ToBase64String (xBuff);
 	}
 		
 
@@ -223,8 +221,7 @@ public static class Utility
 			xBuff = ms.ToArray ();
 		}
 
-		String Output = UTF8Encoding.UTF8.GetString (xBuff);
-		return Output;
+		return UTF8Encoding.UTF8.GetString (xBuff);
 	}
 
 }

@@ -38,11 +38,7 @@ namespace MellaNix
                 }
             }
 
-            if (_instance != null)
-            {
-                // already configured
-            }
-            else
+            if (_instance == null)
             {
                 _instance = new ELVELIAManager();
                 _nativeBridge.onSignInDelegate += user => _instance._elveliaUser = null;

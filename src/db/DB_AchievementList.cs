@@ -37,7 +37,7 @@ namespace db {
             }
 
             for (int i = 0; i < items.Count; ++i) {
-                DB_Achievement item = (DB_Achievement)items[i];
+                DB_Achievement item = items[i];
                 if (!item.Encode(encoder)) {
                     return false;
                 }
@@ -53,10 +53,10 @@ namespace db {
             }
             // Decode only appends, so reading into a list that already holds items keeps the old
             // ones.
-            items.Capacity = items.Count + (int)length;
+            items.Capacity = items.Count + length;
 
             // If any item fails, decoding stops and the items read so far stay in the list.
-            for (int i = 0; i < (int)length; ++i) {
+            for (int i = 0; i < length; ++i) {
                 DB_Achievement item = new DB_Achievement();
                 if (!item.Decode(decoder)) {
                     return false;

@@ -37,7 +37,7 @@ namespace db {
             }
 
             for (int i = 0; i < items.Count; ++i) {
-                DB_DailyMissionGroup item = (DB_DailyMissionGroup)items[i];
+                DB_DailyMissionGroup item = items[i];
                 if (!item.Encode(encoder)) {
                     return false;
                 }
@@ -52,9 +52,9 @@ namespace db {
                 return false;
             }
             // Items are appended, and a failed item stops the loop with the earlier items kept.
-            items.Capacity = items.Count + (int)length;
+            items.Capacity = items.Count + length;
 
-            for (int i = 0; i < (int)length; ++i) {
+            for (int i = 0; i < length; ++i) {
                 DB_DailyMissionGroup item = new DB_DailyMissionGroup();
                 if (!item.Decode(decoder)) {
                     return false;

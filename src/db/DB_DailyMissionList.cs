@@ -37,7 +37,7 @@ namespace db {
             }
 
             for (int i = 0; i < items.Count; ++i) {
-                DB_DailyMission item = (DB_DailyMission)items[i];
+                DB_DailyMission item = items[i];
                 if (!item.Encode(encoder)) {
                     return false;
                 }
@@ -52,9 +52,9 @@ namespace db {
                 return false;
             }
             // Items are appended to what the list already holds, so decode into a fresh list.
-            items.Capacity = items.Count + (int)length;
+            items.Capacity = items.Count + length;
 
-            for (int i = 0; i < (int)length; ++i) {
+            for (int i = 0; i < length; ++i) {
                 DB_DailyMission item = new DB_DailyMission();
                 if (!item.Decode(decoder)) {
                     return false;

@@ -37,7 +37,7 @@ namespace db {
             }
 
             for (int i = 0; i < items.Count; ++i) {
-                DB_Shop item = (DB_Shop)items[i];
+                DB_Shop item = items[i];
                 if (!item.Encode(encoder)) {
                     return false;
                 }
@@ -53,9 +53,9 @@ namespace db {
             }
             // Items are appended to what the list already holds, and a failure keeps the items
             // read so far.
-            items.Capacity = items.Count + (int)length;
+            items.Capacity = items.Count + length;
 
-            for (int i = 0; i < (int)length; ++i) {
+            for (int i = 0; i < length; ++i) {
                 DB_Shop item = new DB_Shop();
                 if (!item.Decode(decoder)) {
                     return false;
