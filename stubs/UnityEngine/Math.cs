@@ -29,9 +29,8 @@ namespace UnityEngine
 
     public struct Matrix4x4
     {
-        Vector3 translation, scale;
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { translation = pos, scale = s }; }
-        public Vector3 MultiplyPoint3x4(Vector3 point) { return Vector3.Scale(scale, point) + translation; }
+        Vector3 scale;
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { scale = s }; }
         public Vector3 MultiplyVector(Vector3 vector) { return Vector3.Scale(scale, vector); }
     }
 
